@@ -1,0 +1,13 @@
+using System;
+
+namespace TordaRix.Controls.BriveriaRouterControl
+{
+    public class BriveriaRouterEventArgs : EventArgs
+    {
+        /// <summary>
+        /// An unset Type reads as LoginButton, the enum's first member, so always assign it.
+        /// </summary>
+        public RouterEvnetType Type { get; set; }
+        public BriveriaRouterInfo RouterInfo { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace TordaRix.Controls.BriveriaRouterControl
+{
+    public delegate void BriveriaWifiEventHandler(object sender, BriveriaWifiEventArgs e);
+
+    /// <summary>
+    /// Covers only the Wi-Fi view's buttons; router panel buttons are listed in RouterEvnetType.
+    /// </summary>
+    public enum BriveriaWifiEvnetType
+    {
+        BackButton,
+        SwitchButton
+    }
+}

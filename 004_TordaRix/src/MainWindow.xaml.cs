@@ -1,0 +1,448 @@
+using AT.TordaRix;
+using AT.Lib;
+using AT.Lib.Net;
+using TordaRix.Pages2;
+using Newtonsoft.Json;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.NetworkInformation;
+using System.Reflection;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+
+namespace TordaRix
+{
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        App app = ((App)Application.Current);
+        ulong timer_tick_counter = 0;
+        string tab_active = null;
+        static QosPage page_qos;
+        static NetMonitorPage page_netmonitor;
+        static NetInfoPage page_netinfo;
+        static RogPage page_rog;
+        DispatcherTimer timer = new DispatcherTimer();
+        GFFileWatcher file_watcher = new GFFileWatcher();
+        static int signal_openwin = 0;
+        public MainWindow()
+        {
+            // The same check is repeated in EndInit, so when startup has failed the window never
+            // builds its buttons or tabs and never starts its timer.
+            if (app.shutdown || !app.netfilter_initialized)
+            {
+                Application.Current.Shutdown();
+                return;
+            }
+
+            // Other instances signal this one by creating files. The callback only records open
+            // requests, and the timer tick acts on them.
+            file_watcher.AddCallback("OpenSmallWindow", SignalCreatedCallback, WatcherChangeTypes.Created);
+        }
+
+        public override void EndInit()
+        {
+            if (app.shutdown || !app.netfilter_initialized)
+            {
+                return;
+            }
+
+            base.EndInit();
+            
+            // Window Buttons
+            GFButton WinHelp = new GFButton("WinHelp", (Image)FindName("WinHelp"), GFImages.Windows.Help_N, GFImages.Windows.Help_D);
+            GFButton WinClose = new GFButton("WinClose", (Image)FindName("WinClose"), GFImages.Windows.Close_N, GFImages.Windows.Close_D);
+            GFButton WinMinimize = new GFButton("WinMinimize", (Image)FindName("WinMinimize"), GFImages.Windows.Minimize_N, GFImages.Windows.Minimize_D);
+            GFButton WinResize = new GFButton("WinResize", (Image)FindName("WinResize"), GFImages.Windows.ResizeMini_N, GFImages.Windows.ResizeMini_D);
+            // This selects the QoS tab at startup. The event args are unused by the handler, so
+            // null is passed.
+            this.tab_MouseLeftButtonUp(FindName("tab_qos"), null);
+
+            timer.Tick += new EventHandler(TimerTickEvent);
+            // A tick every 1000 ms. Signal handling and new-process classification both wait for
+            // the next tick.
+            timer.Interval = new TimeSpan(0, 0, 0, 0, 1000);
+            timer.Start();
+
+            lblVersion.Content = "v " + Assembly.GetExecutingAssembly()?.GetName()?.Version.ToString();
+
+            if (GFConfig.FirstStart)
+            {
+                // The flag is cleared before the dialog opens, so the settings window appears only
+                // on the first start.
+                GFConfig.FirstStart = false;
+                CulturesHelper chlp = new CulturesHelper();
+                chlp.ChangeCurrent();
+                ((App)Application.Current).notifyicon.Update();
+                var window = new Pages.SettingsWindow();
+                window.ShowDialog();
+            }
+
+            ATProcess.Execute("gcnotify.exe", "/install");
+        }
+        
+        private void TimerTickEvent(object sender, EventArgs e)
+        {
+            timer_tick_counter += 1;
+
+            // A value of 2 requests the compact window and 1 the full window. It is reset to 0
+            // below so each signal is acted on once.
+            if (signal_openwin == 2)
+            {
+                this.WinResize_MouseLeftButtonUp(null, null);
+            }
+            else if (signal_openwin == 1)
+            {
+                if (app.small_win != null)
+                {
+                    app.small_win.WinResize_MouseLeftButtonUp(null, null);
+                }
+                else
+                    ((App)Application.Current).ShowMainWindow();
+            }
+
+            signal_openwin = 0;
+
+            // handle new process
+            if (ATNetEvents.GetNewProcessCount() > 0)
+            {
+                // Returning here leaves the queued processes for a later tick. It also skips
+                // opening the group window.
+                if (!NetworkInterface.GetIsNetworkAvailable())
+                {
+                    return;
+                }
+
+                // Drains the queue until PopNewProcess reports it is empty. Null entries are
+                // skipped.
+                while (true)
+                {
+                    if (!ATNetEvents.PopNewProcess(out ATNetExeInfo info))
+                        break;
+                    if (info != null)
+                    {
+                        string glob_path = ATUtil.NormalizeFileName(info.path);
+                        try
+                        {
+                            // An exe already in the database takes its stored group, and
+                            // `continue` skips the heuristics below. Lookup errors fall through to
+                            // the heuristics.
+                            var exedb = ((App)Application.Current).db.GetExe(glob_path);
+                            if (exedb != null)
+                            {
+                                info.group_type = (AT.Lib.Net.AT_NET_GROUP_TYPE)(((App)Application.Current).db.group_types[(dynamic)exedb["group_id"]]);
+                                continue;
+                            }
+                        }
+                        catch
+                        {
+                        }
+
+                        // Paths containing "setup", "update", "helper" or "install" are saved as
+                        // WINDOWS without querying GFRDB. The IndexOf matches are case-sensitive.
+                        if (glob_path.Length >= 5)
+                        {
+                            if ((glob_path.IndexOf("setup") >= 0 || glob_path.IndexOf("update") >= 0
+                                || glob_path.IndexOf("helper") >= 0 || glob_path.IndexOf("install") >= 0))
+                            {
+                                info.group_type = AT_NET_GROUP_TYPE.WINDOWS;
+                                app.db.NewExe(AT_NET_GROUP_TYPE.WINDOWS, info.name, info.path);
+                                continue;
+                            }
+                        }
+
+                        try
+                        {
+                            AT_NET_GROUP_TYPE? gtp = null;
+                            gtp = GFRDB.Query(info, null);
+                            // Only these eight groups are accepted from GFRDB. Any other result
+                            // leaves the process unclassified and unsaved.
+                            if (gtp != AT_NET_GROUP_TYPE.GAME && gtp != AT_NET_GROUP_TYPE.STREAMING
+                                && gtp != AT_NET_GROUP_TYPE.BROWSING && gtp != AT_NET_GROUP_TYPE.WINDOWS
+                                && gtp != AT_NET_GROUP_TYPE.DEFAULT && gtp != AT_NET_GROUP_TYPE.OTHERS
+                                && gtp != AT_NET_GROUP_TYPE.FILE_TRANSFER && gtp != AT_NET_GROUP_TYPE.CHAT)
+                            {
+                                gtp = null;
+                            }
+                            
+                            if (gtp != null)
+                            {
+                                info.group_type = (AT_NET_GROUP_TYPE)gtp;
+                                app.db.NewExe((AT_NET_GROUP_TYPE)gtp, info.name, info.path);
+                            }
+                        }
+                        catch
+                        {
+                            break;
+                        }
+                    }
+                }
+
+                if (Pages.SetGroupWindow.new_exe_queue.Count > 0)
+                {
+                    // Opens a group window only when none is open, so unclassified exes are
+                    // handled by one window at a time.
+                    if (Pages.SetGroupWindow.opened <= 0)
+                    {
+                        var sgw = new Pages.SetGroupWindow(null, true);
+                        sgw.Visibility = Visibility.Visible;
+                        sgw.Activate();
+                        sgw.Topmost = true;
+                        sgw.Show();
+                        sgw.Focus();
+                        sgw.Activate();
+                    }
+                }
+            }
+        }
+
+        // Public method to load the specific QoS page, cf: small window
+        public void ShowQosPage()
+        {
+            // Clearing the active tab defeats the same-tab guard, so the QoS page is navigated to
+            // again even when it is already selected.
+            tab_active = null;
+            tab_MouseLeftButtonUp(FindName("tab_qos"), null);
+        }
+
+        private void WinTitlebar_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            try
+            {
+                // DragMove throws InvalidOperationException when the left button is no longer
+                // pressed. The exception is swallowed.
+                this.DragMove();
+            }
+            catch
+            {
+            }
+        }
+
+        private void WinResize_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            // The main window is hidden rather than closed. The compact window is created once and
+            // then reused.
+            this.Visibility = Visibility.Hidden;
+
+            if (app.small_win == null)
+            {
+                app.small_win = new SmallWindow();
+            }
+
+            var win = app.small_win;
+
+            if (win.Visibility == Visibility.Visible)
+            {
+                return;
+            }
+
+            var work_area = System.Windows.SystemParameters.WorkArea;
+            // The window is shown first just below the work area, then moved to the dock position
+            // once it is up.
+            win.Left = work_area.Right - win.Width;
+            win.Top = work_area.Bottom;
+            win.Show();
+            win.Topmost = true;
+            win.Activate();
+
+            var pos = GFDock.GetTopLeft(
+                GFDock.default_dock,
+                win.Width,
+                win.Height
+                );
+
+            // GetTopLeft returns top at index 0 and left at index 1.
+            win.Top = pos[0];
+            win.Left = pos[1];
+        }
+
+        private void WinHelp_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            try
+            {
+                Process.Start(Path.Combine(ATWin.ExeDir, "Manual.exe"));
+            }
+            catch
+            {
+                MessageBox.Show("Failed to open manual.", "System");
+            }
+        }
+
+        private void WinMinimize_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            WindowState = WindowState.Minimized;
+        }
+
+        private void WinClose_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            // On a desktop chassis the close behaviour follows the user's choice. CloseMode 1
+            // hides the window, 2 shuts the app down, and any other value does nothing. Other
+            // chassis types always hide the window.
+            if (BRIVERIA.GetChessisType() == HOST_PLATFORM.DESKTOP)
+            {
+                if (!GFConfig.CloseWindowSuppression)
+                {
+                    var window = new Pages.CloseWindow();
+                    window.ShowDialog();
+                }
+                else
+                {
+                    switch (GFConfig.CloseMode)
+                    {
+                        case 1:
+                            this.Visibility = Visibility.Hidden;
+                            break;
+                        case 2:
+                            Application.Current.Shutdown();
+                            break;
+                    }
+                }
+
+                return;
+            }
+
+            this.Visibility = Visibility.Hidden;            
+        }
+
+        private void tab_MouseEnter(object sender, MouseEventArgs e)
+        {
+            TextBlock l = sender as TextBlock;
+            // The active tab keeps its highlight and does not react to hover.
+            if (l == null || l.Name == this.tab_active)
+                return;
+            l.Foreground = GFColors.White;
+            Mouse.OverrideCursor = Cursors.Hand;
+        }
+
+        private void tab_MouseLeave(object sender, MouseEventArgs e)
+        {
+            TextBlock l = sender as TextBlock;
+            if (l == null || l.Name == this.tab_active)
+                return;
+            l.Foreground = GFColors.Gray;
+            Mouse.OverrideCursor = Cursors.Arrow;
+        }
+
+        private void tab_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            TextBlock l = sender as TextBlock;
+            if (l == null || l.Name == this.tab_active)
+                return;
+            // Relies on naming: each tab TextBlock "X" has an indicator Grid named "X_active".
+            if (this.tab_active != null)
+            {
+                ((Grid)this.FindName(tab_active + "_active")).Background = null;
+                ((TextBlock)this.FindName(tab_active)).Foreground = GFColors.Gray;
+            }
+            ((Grid)this.FindName(l.Name + "_active")).Background = this.FindResource("TabActive") as ImageBrush;
+            l.Foreground = GFColors.White;
+
+            switch (l.Name)
+            {
+                case "tab_qos":
+                    // Pages are static and created lazily, so their state survives tab switches
+                    // and is shared by every MainWindow instance.
+                    page_qos = page_qos ?? new QosPage();
+                    fContent.Navigate(page_qos);
+                    break;
+                case "tab_netmonitor":
+                    page_netmonitor = page_netmonitor ?? new NetMonitorPage();
+                    fContent.Navigate(new NetMonitorPage());
+                    break;
+                case "tab_netinfo":
+                    page_netinfo = page_netinfo ?? new NetInfoPage();
+                    fContent.Navigate(page_netinfo);
+                    break;
+                case "tab_rog":
+                    page_rog = page_rog ?? new RogPage();
+                    fContent.Navigate(page_rog);
+                    break;
+            }
+
+            tab_active = l.Name;
+        }
+
+        private void Window_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            // The mode may have changed while the window was hidden. On showing, the QoS page's
+            // mode buttons are brought in line with the app's active mode.
+            if (((bool)e.NewValue) && (page_qos != null))
+            {
+                AT_NET_MODE_TYPE mode = ((App)Application.Current).active_mode;
+                if (page_qos.active_mode != mode)
+                {
+                    page_qos.tab_mode.Active(page_qos.mode_buttons[mode].name, true);
+                }
+            }
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            // A start_window of 1 starts minimized in the tray, 2 starts in the compact window,
+            // and any other value shows the full window.
+            switch(((App)Application.Current).start_window)
+            {
+                case 1:
+                    {
+                        WindowState = WindowState.Minimized;
+                        ShowInTaskbar = false;
+                        // The tray notification is deferred until after Loaded has finished.
+                        Dispatcher.BeginInvoke(new Action(() => {
+                            ((App)Application.Current).notifyicon.ShowNotification();
+                        }));
+                    }
+                    break;
+                case 2:
+                    {
+                        this.WinResize_MouseLeftButtonUp(null, null);
+                    }
+                    break;
+            }
+        }
+
+        private void SignalCreatedCallback(string path, WatcherChangeTypes type)
+        {
+            string n = Path.GetFileName(path);
+            try
+            {
+                // Signal files are named "setmode_<int>". A suffix that is not an integer, or that
+                // matches the current mode, is ignored.
+                if (n.StartsWith("setmode_"))
+                {
+                    string stype = n.Replace("setmode_", "");
+                    int newmode = 0;
+                    if (!int.TryParse(stype, out newmode))
+                    {
+                        return;
+                    }
+                    if (newmode == (int)((App)Application.Current).active_mode)
+                    {
+                        return;
+                    }
+                    ((App)Application.Current).ApplyMode((AT_NET_MODE_TYPE)newmode);
+                }
+                else
+                    switch (n)
+                    {
+                        case "opensmallwin":
+                            signal_openwin = 2;
+                            break;
+                        case "openfullwin":
+                            signal_openwin = 1;
+                            break;
+                    }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+    }
+}
