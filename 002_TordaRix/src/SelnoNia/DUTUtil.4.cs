@@ -19,6 +19,419 @@ namespace SelnoNia
 	{
 		private partial class NativeMethods
 		{
+			// The vendor library; Mono finds libDUTUtil.so beside the exe for it.
+			private const string DLL = "DUTUtil.dll";
+
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern void DUTUtil_FreeHandle(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern IntPtr DUTUtil_Init(string HostIP, uint HostPort, uint ProtocolType, IntPtr usrdata);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern IntPtr DUTUtil_InetNtoA(uint inaddr, IntPtr ip);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern uint DUTUtil_InetAtoN(string inaddr);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern uint DUTUtil_IsJsonValid(string json);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern void DUTUtil_Debug(int enable);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern IntPtr DUTUtil_LibVersionText();
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern IntPtr DUTUtil_StrError(int code);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_GetLastError(IntPtr hDUT, ref int code);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_HostAddress(IntPtr hDUT, string HostIP, uint HostPort, uint ProtocolType);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_ConnectTimeout(IntPtr hDUT, uint timeout_sec);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_Authorization(IntPtr hDUT, string userid, string passwd);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_AuthorizationExt(IntPtr hDUT, string userid, string passwd, ref byte auth_base);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_SetUserData(IntPtr hDUT, IntPtr usrdata);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern IntPtr DUTUtil_GetUserData(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_HTTPTrackEvent(IntPtr hDUT, HTTPTrackCallback httpTrackCB);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_HTTPTrack(IntPtr hDUT, uint size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_BriveriaDiscover(uint waitfor_msec);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_BriveriaDiscoverResult(IntPtr retBuffer, uint size, ref uint bufsz);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_BriveriaDiscovers(uint waitfor_msec, uint transmits);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_BriveriaDiscoverBySubnet(uint waitfor_msec, uint transmits, string broadcast_ip);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_GetAPList(IntPtr hDUT, IntPtr buffer, uint bufsz, ref uint retsz);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_CheckPAPAuth(IntPtr hDUT, int band, int channel, IntPtr buffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_CheckPAPAuthResult(IntPtr hDUT, ref int result);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_DetectPAPConnected(IntPtr hDUT, ref uint pap0, ref uint pap1);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_SetupRepeater(IntPtr hDUT, IntPtr buffer0, IntPtr buffer1, IntPtr buffer2, IntPtr buffer3, string new_username, string new_password);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_SetupClientMode(IntPtr hDUT, IntPtr buffer0, IntPtr buffer1, string new_username, string new_password);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_LinkQuality(IntPtr hDUT, ref uint pap0, ref uint pap1);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_SetRoamingAssist(IntPtr hDUT, int band, int rssi);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_GetRoamingAssist(IntPtr hDUT, int band, ref int rssi);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_ChangeLoginAccount(IntPtr hDUT, string new_username, string new_password);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_GetRadioOnOff(IntPtr hDUT, int band, ref uint flag);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetSystemStatus(IntPtr hDUT, IntPtr result_p, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SecurityAssessment(IntPtr hDUT, IntPtr result_p, int SMARTSYNC_PATHNAME_MAXLEN);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_ClientList(IntPtr hDUT, IntPtr retBuffer, uint size, ref uint bufsz);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetAllClientList(IntPtr hDUT, IntPtr retBuffer, uint size, ref uint bufsz);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetSecurity(IntPtr hDUT, string json);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_QueryRestartServices(IntPtr hDUT, ref ulong services);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_StartSingleService(IntPtr hDUT, uint service);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_RestartService(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWirelessTxPower(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetWirelessTxPower(IntPtr hDUT, IntPtr retBuffer, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetPPTPServer(IntPtr hDUT, uint enable_vpn_server, uint enable_pptp_server, string clientList);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetPPTPServer(IntPtr hDUT, ref uint enable_vpn_server, ref uint enable_pptp_server, IntPtr retBuffer, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetGuestWireless(IntPtr hDUT, uint wlanif_index, uint guestif_index, IntPtr result_p, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetGuestWireless(IntPtr hDUT, uint wlanif_index, uint guestif_index, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetWirelessConfig(IntPtr hDUT, IntPtr result_p, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWirelessConfig(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetSambaService(IntPtr hDUT, IntPtr result_p, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetSambaService(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_FirmwareInfo(IntPtr hDUT, IntPtr result_p, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_LiveUpdate_CheckUpdate(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_LiveUpdate_DoUpgrade(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_LiveUpdate_CheckResult(IntPtr hDUT, IntPtr result_p, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetDeviceName(IntPtr hDUT, IntPtr result_p, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetFTPService(IntPtr hDUT, IntPtr result_p, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetFTPService(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetParentalControl(IntPtr hDUT, IntPtr result_p, int size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetParentalControl(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_DelSmartSync(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_AddSmartSync(IntPtr hDUT, byte cloud_type, string username, string password, byte sync_rule, string sync_path);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetSmartSync(IntPtr hDUT, IntPtr buffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetDDNSService(IntPtr hDUT, int enable, string ddns_hostname);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWebdavService(IntPtr hDUT, int enable_aidisk, int enable_smartaccess, int webdav_protocols_type);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_EnableAiCloud(IntPtr hDUT, int enable_ddns_service, int enable_webdav_service, string ddns_hostname, int webdav_protocols_type);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_RT_GetAiHomeAPILevel(string HostIP, uint HostPort, uint ProtocolType, uint timeout_sec, ref byte retLevel);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_RT_GetHttpdAiHomeVer(string HostIP, uint HostPort, uint ProtocolType, uint timeout_sec, ref byte retVer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetAiHomeAPILevelExt(IntPtr hDUT, ref byte retLevel);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetAllAPILevel(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_RT_GetInfo(string HostIP, uint HostPort, uint ProtocolType, uint timeout_sec, IntPtr pInfo);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_RT_GetImagePath(string HostIP, uint HostPort, uint ProtocolType, uint timeout_sec, IntPtr pResultBuffer, uint buffersz);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetWanConfig(IntPtr hDUT, uint wanif_index, IntPtr pResultBuffer, uint buffersz);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SystemReboot(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_FactoryDefault(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_ChangeLoginAccount(IntPtr hDUT, string new_username, string new_password);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWanPPPoE(IntPtr hDUT, uint wanif_index, string pppoe_account, string pppoe_password);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWanStaticIP(IntPtr hDUT, uint wanif_index, string IPAddress, string IPMask, string GatewayIP, string DNS1IP, string DNS2IP);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWanDHCP(IntPtr hDUT, uint wanif_index, string DNS1IP, string DNS2IP);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWanMACAddress(IntPtr hDUT, uint wanif_index, string MACAddress);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWanType(IntPtr hDUT, uint wanif_index, uint wan_type);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_TotalWirelessIf(IntPtr hDUT, IntPtr pRetIfListJson, uint retIfListJson_size, ref uint total);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWanPPTPL2TP(IntPtr hDUT, uint wanif_index, string ServerName, uint EnableDHCP, string IPAddress, string IPMask, string GatewayIP, uint EnableDNS, string DNS1IP, string DNS2IP, string PPPOE_Account, string PPPOE_Password);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_TotalWanIf(IntPtr hDUT, IntPtr pRetIfListJson, uint sz, ref uint total);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_FirmwareExtNumber(IntPtr hDUT, IntPtr pResultBuffer, int MAX_DNSNAME_LENGTH);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_StartWanDetect(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetDetectWanType(IntPtr hDUT, ref uint result);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetDetectWanStatus(IntPtr hDUT, ref uint result);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetDetectWanIPConfig(IntPtr hDUT, ref uint IPAddress, ref uint GatewayIP, ref uint DNSIP, ref uint LeaseTime, ref uint ExpiresTime);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_AbortFileTransfer(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_Config_Upload(IntPtr hDUT, string filename, FileTransferProgressCallback configUploadProgressCB);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_Config_Download(IntPtr hDUT, string filename, FileTransferProgressCallback configDownloadProgressCB);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_Syslog_Download(IntPtr hDUT, string filename, FileTransferProgressCallback syslogDownloadProgressCB);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_FirmwareUpgrade(IntPtr hDUT, string filename, FileTransferProgressCallback firmwareUploadProgressCB);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetWirelessLog(IntPtr hDUT, IntPtr pResultBuffer, uint size, ref uint length);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetQoS(IntPtr hDUT, ref uint enable, ref uint qos_type);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetQoS(IntPtr hDUT, uint enable, uint qos_type);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetQoSBandwidthLimiter(IntPtr hDUT, IntPtr pRetRuleBuffer, uint retRuleBuffer_size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetQoSBandwidthLimiter(IntPtr hDUT, string rule);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetQoSTraditional(IntPtr hDUT, ref uint upload_bandwidth, ref uint download_bandwidth);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetQoSTraditional(IntPtr hDUT, uint upload_bandwidth, uint download_bandwidth);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetQoSAdaptive(IntPtr hDUT, ref uint adaptive_type, ref uint upload_bandwidth, ref uint download_bandwidth, IntPtr pRetCustomPrio_JsonBuffer, uint size, ref uint retCustomPrio_JsonBuffer_size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetQoSAdaptive(IntPtr hDUT, uint adaptive_type, uint upload_bandwidth, uint download_bandwidth, string customPrio_JsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetWanUpDown(IntPtr hDUT, uint wanif_index, ref uint result);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWanUpDown(IntPtr hDUT, uint wanif_index, uint flag);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_FixLanIPconfict(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetWirelessGuardMode(IntPtr hDUT, ref uint guard_mode);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWirelessGuardMode(IntPtr hDUT, uint guard_mode);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetClientListONOFF(IntPtr hDUT, ref uint enable);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_EnableClientList(IntPtr hDUT, uint enable);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetClientListName(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetClientListName(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetClientListIcon(IntPtr hDUT, string mac_address, ref uint image_type, IntPtr pBuffer, uint buffer_size, ref uint ret_image_size, ref uint ret_crcsum);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetClientListIcon(IntPtr hDUT, string mac_address, uint image_type, IntPtr pBuffer, uint buffer_size, ref uint ret_crcsum);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_ClearClientListIcon(IntPtr hDUT, string mac_address);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetDNSConfig(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetDNSConfig(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetHttpProtocol(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetHttpProtocol(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetRoamingAssist(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetRoamingAssist(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetDDNSConfig(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetDDNSConfig(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetWirelessWPS(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetWirelessWPS(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_StartWirelessWPS(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetWirelessWPSStatus(IntPtr hDUT, ref uint status);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetOperationMode(IntPtr hDUT, uint mode, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetupRepeater(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetAiProtectionFilter(IntPtr hDUT, ref uint enable, IntPtr pRetRuleForJson, uint size, ref uint retRuleForJson_size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetAiProtectionFilter(IntPtr hDUT, uint enable, string ruleForJson);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetTrafficAnalyze(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetTrafficAnalyze(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetTrafficStatistic(IntPtr hDUT, string client_mac, uint dura, uint timestamp, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetXSetting(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetModelname(IntPtr hDUT, IntPtr pBuffer, uint size);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_EnableXSetting(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetNVRAM(IntPtr hDUT, string items, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetNVRAM(IntPtr hDUT, string jsonBuffer, string actionMode, uint prepare_services);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_LinkInternetStatus(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_CheckBriveriaModel(IntPtr hDUT, ref uint retBriveriaModel);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_CheckBriveriaModel2Json(IntPtr hDUT, IntPtr pRetJsonBuffer, uint size, ref uint retJsonBufferSize);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetQoSServiceROGFirst(IntPtr hDUT, string clientMac, uint state);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetQoSROGFirstRuleList(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetWirelessCtrlChannel(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetChannelSpecListBCM(IntPtr hDUT, uint band, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_GetChannelSpec(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_RT_SetChannelSpec(IntPtr hDUT, uint band, string chanspec);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetNetworkTopology(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetGroupId(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_SetGroupId(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetClientList(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetDeviceAlias(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_SetDeviceAlias(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetWanPort(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_SetWanPort(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetUserPlace(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_SetUserPlace(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_FirmwareCheck(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_FirmwareCheckStatus(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_FirmwareUpgrade(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_FirmwareUpgradeStatus(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetWirelessClientFromNode(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GUIAccessMechanism(IntPtr hDUT, uint enable);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_RemoveSlave(IntPtr hDUT, string mac);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetWanStatus(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetLedUserDefinition(IntPtr hDUT, ref uint enable, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_SetLedUserDefinition(IntPtr hDUT, uint enable, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetLedSchedule(IntPtr hDUT, ref uint enable, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_SetLedSchedule(IntPtr hDUT, uint enable, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetAllClientList(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetAth1Chan(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_SetAth1Chan(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetCapBackhaulBlock(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_SetCapBackhaulBlock(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_Hive_GetEthBackhaul(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_GetOnboardingList(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_TriggerOnboarding(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_OnboardingForNewRE(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_ChangePrivateConfig(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_GetOnboardingStatus(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_GetOnboardingInfo(IntPtr hDUT, IntPtr jsonIntPtr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_SlaveResetToDefault(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_GetReModeConfig(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_SetReModeConfig(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_SetOnboardingRESelected(IntPtr hDUT, uint enable, string new_re_mac, uint ob_path);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AMAS_SetGrabReleaseNote(IntPtr hDUT, string model_name, string fw_version);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUTUtil_LoginRemainingLockTime(IntPtr hDUT, IntPtr time_ptr, uint size, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_BlueCave_GetWaveReady(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_BlueCave_SetWirelessConfig(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_BlueCave_GetLEDBrightnessCtrl(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_BlueCave_SetLEDBrightnessCtrl(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_GetMetadata(IntPtr hDUT, IntPtr serial_num_ptr, uint serial_num_ptr_len, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_SetAuthCode(IntPtr hDUT, string jsonBuffer);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_GetAVSLanguageList(IntPtr hDUT, IntPtr jsonIntPtr, uint bufferLen, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_SetAccountDeRegister(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_GetDeviceRegisterStatus(IntPtr hDUT, ref uint registered);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_GetUserCode(IntPtr hDUT, IntPtr UserCode_ptr, uint UserCode_ptr_len, ref uint recvLen);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_GetAVSServiceReady(IntPtr hDUT, ref uint serviceReady);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_GetLEDStatus(IntPtr hDUT, ref uint ctrlmode_enable, ref uint nightmode_enable, ref uint bright_level);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_SetLEDStatus(IntPtr hDUT, uint type, uint onOff, uint level);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_SetSpotifyDisplayName(IntPtr hDUT, string displayName);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_SetInitReStart(IntPtr hDUT);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_SetSpotifyPlayback(IntPtr hDUT, uint playbackButton);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_SetDTSMode(IntPtr hDUT, uint dtsMode);
+			[DllImport(DLL, CallingConvention = CallingConvention.Cdecl)]
+			internal static extern int DUT_AVSLWA_SetWakeVoiceState(IntPtr hDUT, uint wake_voice_type, uint enable);
 		}
 
 		#region Handle Error Description

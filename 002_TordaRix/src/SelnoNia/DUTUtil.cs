@@ -285,13 +285,13 @@ namespace SelnoNia
             int ret = -1;
 
             ret = NativeMethods.DUTUtil_BriveriaDiscover(waitfor_msec);
-            if (ret != (int)ErrorCode.DUT_SUCCESS)
+            if (ret != (int)DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return ret;
             }
 
             ret = NativeMethods.DUTUtil_BriveriaDiscoverResult(IntPtr.Zero, 0, ref bufsz);
-            if (ret != (int)ErrorCode.DUT_SUCCESS)
+            if (ret != (int)DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return ret;
             }
@@ -320,13 +320,13 @@ namespace SelnoNia
             int ret = -1;
 
             ret = NativeMethods.DUTUtil_BriveriaDiscovers(waitfor_msec, transmits);
-            if (ret != (int)ErrorCode.DUT_SUCCESS)
+            if (ret != (int)DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return ret;
             }
 
             ret = NativeMethods.DUTUtil_BriveriaDiscoverResult(IntPtr.Zero, 0, ref bufsz);
-            if (ret != (int)ErrorCode.DUT_SUCCESS)
+            if (ret != (int)DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return ret;
             }
@@ -352,13 +352,13 @@ namespace SelnoNia
             int ret = -1;
 
             ret = NativeMethods.DUTUtil_BriveriaDiscoverBySubnet(waitfor_msec, transmits, broadcast_ip);
-            if (ret != (int)ErrorCode.DUT_SUCCESS)
+            if (ret != (int)DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return ret;
             }
 
             ret = NativeMethods.DUTUtil_BriveriaDiscoverResult(IntPtr.Zero, 0, ref bufsz);
-            if (ret != (int)ErrorCode.DUT_SUCCESS)
+            if (ret != (int)DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return ret;
             }
@@ -583,7 +583,7 @@ namespace SelnoNia
             int ret = -1;
 
             ret = NativeMethods.DUT_RT_ClientList(hDUT, IntPtr.Zero, 0, ref bufsz);
-            if (ret != (int)ErrorCode.DUT_SUCCESS)
+            if (ret != (int)DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return ret;
             }
@@ -615,7 +615,7 @@ namespace SelnoNia
             int ret = -1;
 
             ret = NativeMethods.DUT_RT_GetAllClientList(hDUT, IntPtr.Zero, 0, ref bufsz);
-            if (ret != (int)ErrorCode.DUT_SUCCESS)
+            if (ret != (int)DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return ret;
             }
