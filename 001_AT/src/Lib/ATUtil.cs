@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace AT.Lib
 {
@@ -44,6 +46,24 @@ namespace AT.Lib
             // This gives a case- and whitespace-insensitive key, for example " Contoso " becomes
             // "contoso".
             return corp_name.ToLower().Trim();
+        }
+
+        /// <summary>
+        /// Hash of a (normalized) file name, as the database keeps exe names: lower-case hex MD5
+        /// of its UTF-8 bytes.
+        /// </summary>
+        public static string GetFileNameHash(string file_name)
+        {
+            if (file_name == null)
+            {
+                return null;
+            }
+
+            using (MD5 md5 = MD5.Create())
+            {
+                byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(file_name));
+                return BitConverter.ToString(hash).Replace("-", "").ToLower();
+            }
         }
     }
 }

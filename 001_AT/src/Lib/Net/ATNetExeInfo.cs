@@ -1,4 +1,3 @@
-using AT.Lib.Log;
 using nfapinet;
 using System;
 using System.IO;

@@ -113,7 +113,6 @@ namespace AT.Lib.Net
                     // delivered straight away.
                     if (priority_enabled
                         && qos.Enabled
-                        && priority != AT_NET_PRIORITY_TYPE.NONE
                         && (ATNetExeInfo.foreground_name == null || ATNetExeInfo.foreground_name != pkt.exe.name))
                     {
                         ATNetQoS.EnqueuePriorityBuffer(pkt, priority);

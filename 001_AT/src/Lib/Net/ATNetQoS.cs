@@ -1,5 +1,3 @@
-using AT.Lib.Log;
-using AT.Lib.Manager;
 using nfapinet;
 using System;
 using System.Collections.Concurrent;

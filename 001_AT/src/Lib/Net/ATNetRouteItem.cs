@@ -1,5 +1,3 @@
-using AT.Lib.Log;
-using AT.Lib.Manager;
 using System;
 using System.Net;
 
