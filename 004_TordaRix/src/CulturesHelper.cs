@@ -6,7 +6,6 @@ using System.Windows.Markup;
 using System.IO;
 using System.Globalization;
 
-using TordaRix.Views;
 using AT.Lib;
 
 namespace TordaRix
@@ -94,7 +93,7 @@ namespace TordaRix
                 if (!File.Exists(path))
                 {
                     culture = CultureInfo.GetCultureInfo("en-US");
-                    path = Path.Combine(ATWin.ExeDir, folder, "en-US.xaml.xaml");
+                    path = Path.Combine(ATWin.ExeDir, folder, "en-US.xaml");
                 }
 
                 // Each call adds another dictionary; for duplicate keys WPF uses the last merged

@@ -47,7 +47,7 @@ namespace TordaRix
         private static string section_app = "Application";
 
         // 默认模式
-        private static AT_NET_MODE_TYPE default_mode = AT_NET_MODE_TYPE.MODE_4G_2H;
+        private static AT_NET_MODE_TYPE default_mode = AT_NET_MODE_TYPE.GAMING;
 
         // 默认语言
         private static string default_lang = "en-US";
@@ -168,22 +168,22 @@ namespace TordaRix
             // ModeString.
             switch (value)
             {
-                case AT_NET_MODE_TYPE.MODE_AUTO:
+                case AT_NET_MODE_TYPE.AUTO:
                     modeString = App.Current.FindResource("_s_profile_auto").ToString();
                     break;
-                case AT_NET_MODE_TYPE.MODE_FILE:
+                case AT_NET_MODE_TYPE.FILE_SHARING:
                     modeString = App.Current.FindResource("_s_profile_file").ToString();
                     break;
-                case AT_NET_MODE_TYPE.MODE_4G_2H:
+                case AT_NET_MODE_TYPE.GAMING:
                     modeString = App.Current.FindResource("_s_profile_game").ToString();
                     break;
-                case AT_NET_MODE_TYPE.MODE_MEDIA:
+                case AT_NET_MODE_TYPE.MEDIA_STREAMING:
                      modeString = App.Current.FindResource("_s_profile_media").ToString();
                     break;
-                case AT_NET_MODE_TYPE.MODE_SMART:
+                case AT_NET_MODE_TYPE.SMART:
                     modeString = App.Current.FindResource("_s_profile_smart").ToString();
                     break;
-                case AT_NET_MODE_TYPE.MODE_RULE:
+                case AT_NET_MODE_TYPE.USER_0:
                     modeString = App.Current.FindResource("_s_profile_user").ToString();
                     break;
                 default: break;

@@ -19,11 +19,11 @@ namespace TordaRix
 		public static Dictionary<AT_NET_GROUP_TYPE, BitmapImage> group_icon_n = new Dictionary<AT_NET_GROUP_TYPE, System.Windows.Media.Imaging.BitmapImage> {
 			{ AT_NET_GROUP_TYPE.GAME, QoS.GroupIconGame_N },
 			{ AT_NET_GROUP_TYPE.LIVESTREAM, QoS.GroupIconLive_N },
-			{ AT_NET_GROUP_TYPE.OTHER, QoS.GroupIconOthers_N },
-			{ AT_NET_GROUP_TYPE.MEDIA, QoS.GroupIconMedia_N },
-			{ AT_NET_GROUP_TYPE.USER, QoS.GroupIconUser_N },
+			{ AT_NET_GROUP_TYPE.OTHERS, QoS.GroupIconOthers_N },
+			{ AT_NET_GROUP_TYPE.STREAM, QoS.GroupIconMedia_N },
+			{ AT_NET_GROUP_TYPE.USER_0, QoS.GroupIconUser_N },
 			{ AT_NET_GROUP_TYPE.WEB, QoS.GroupIconWeb_N },
-			{ AT_NET_GROUP_TYPE.FILE, QoS.GroupIconFile_N },
+			{ AT_NET_GROUP_TYPE.FILETRANSFER, QoS.GroupIconFile_N },
 		};
 		/// <summary>
 		/// Same key set as group_icon_n, with the _D images; keep both maps in step when adding a
@@ -33,11 +33,11 @@ namespace TordaRix
 			{
 			{ AT_NET_GROUP_TYPE.GAME, QoS.GroupIconGame_D },
 			{ AT_NET_GROUP_TYPE.LIVESTREAM, QoS.GroupIconLive_D },
-			{ AT_NET_GROUP_TYPE.OTHER, QoS.GroupIconOthers_D },
-			{ AT_NET_GROUP_TYPE.MEDIA, QoS.GroupIconMedia_D },
-			{ AT_NET_GROUP_TYPE.USER, QoS.GroupIconUser_D },
+			{ AT_NET_GROUP_TYPE.OTHERS, QoS.GroupIconOthers_D },
+			{ AT_NET_GROUP_TYPE.STREAM, QoS.GroupIconMedia_D },
+			{ AT_NET_GROUP_TYPE.USER_0, QoS.GroupIconUser_D },
 			{ AT_NET_GROUP_TYPE.WEB, QoS.GroupIconWeb_D },
-			{ AT_NET_GROUP_TYPE.FILE, QoS.GroupIconFile_D },
+			{ AT_NET_GROUP_TYPE.FILETRANSFER, QoS.GroupIconFile_D },
 		};
 
 		/// <summary>

@@ -152,8 +152,8 @@ namespace TordaRix
                             if ((glob_path.IndexOf("setup") >= 0 || glob_path.IndexOf("update") >= 0
                                 || glob_path.IndexOf("helper") >= 0 || glob_path.IndexOf("install") >= 0))
                             {
-                                info.group_type = AT_NET_GROUP_TYPE.WINDOWS;
-                                app.db.NewExe(AT_NET_GROUP_TYPE.WINDOWS, info.name, info.path);
+                                info.group_type = AT_NET_GROUP_TYPE.PASS;
+                                app.db.NewExe(AT_NET_GROUP_TYPE.PASS, info.name, info.path);
                                 continue;
                             }
                         }
@@ -162,12 +162,12 @@ namespace TordaRix
                         {
                             AT_NET_GROUP_TYPE? gtp = null;
                             gtp = GFRDB.Query(info, null);
-                            // Only these eight groups are accepted from GFRDB. Any other result
-                            // leaves the process unclassified and unsaved.
-                            if (gtp != AT_NET_GROUP_TYPE.GAME && gtp != AT_NET_GROUP_TYPE.STREAMING
-                                && gtp != AT_NET_GROUP_TYPE.BROWSING && gtp != AT_NET_GROUP_TYPE.WINDOWS
-                                && gtp != AT_NET_GROUP_TYPE.DEFAULT && gtp != AT_NET_GROUP_TYPE.OTHERS
-                                && gtp != AT_NET_GROUP_TYPE.FILE_TRANSFER && gtp != AT_NET_GROUP_TYPE.CHAT)
+                            // Only these groups are accepted from GFRDB. Any other result
+                            // leaves the process for the user to classify.
+                            if (gtp != AT_NET_GROUP_TYPE.GAME && gtp != AT_NET_GROUP_TYPE.STREAM
+                                && gtp != AT_NET_GROUP_TYPE.WEB && gtp != AT_NET_GROUP_TYPE.PASS
+                                && gtp != AT_NET_GROUP_TYPE.OTHERS && gtp != AT_NET_GROUP_TYPE.OTHERS
+                                && gtp != AT_NET_GROUP_TYPE.FILETRANSFER && gtp != AT_NET_GROUP_TYPE.MESSAGE)
                             {
                                 gtp = null;
                             }
@@ -176,6 +176,11 @@ namespace TordaRix
                             {
                                 info.group_type = (AT_NET_GROUP_TYPE)gtp;
                                 app.db.NewExe((AT_NET_GROUP_TYPE)gtp, info.name, info.path);
+                            }
+                            else
+                            {
+                                // Left for the user to classify in the group window below.
+                                Pages.SetGroupWindow.new_exe_queue.Enqueue(info);
                             }
                         }
                         catch
@@ -285,7 +290,7 @@ namespace TordaRix
             // On a desktop chassis the close behaviour follows the user's choice. CloseMode 1
             // hides the window, 2 shuts the app down, and any other value does nothing. Other
             // chassis types always hide the window.
-            if (BRIVERIA.GetChessisType() == HOST_PLATFORM.DESKTOP)
+            if (BRIVERIA.GetChessisType() == HOST_PLATFORM.MOTHERBOARD)
             {
                 if (!GFConfig.CloseWindowSuppression)
                 {
@@ -354,7 +359,7 @@ namespace TordaRix
                     break;
                 case "tab_netmonitor":
                     page_netmonitor = page_netmonitor ?? new NetMonitorPage();
-                    fContent.Navigate(new NetMonitorPage());
+                    fContent.Navigate(page_netmonitor);
                     break;
                 case "tab_netinfo":
                     page_netinfo = page_netinfo ?? new NetInfoPage();

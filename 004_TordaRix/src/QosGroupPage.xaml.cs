@@ -24,11 +24,11 @@ namespace TordaRix
         /// </summary>
         public static Dictionary<string, ATNet.AT_NET_PRIORITY_TYPE> PriorityOptionList = new Dictionary<string, ATNet.AT_NET_PRIORITY_TYPE>
         {
-            { "PriorityOptionHighest",  ATNet.AT_NET_PRIORITY_TYPE.AT_NET_PRIORITY_HIGHEST},
-            { "PriorityOptionHigh",     ATNet.AT_NET_PRIORITY_TYPE.AT_NET_PRIORITY_HIGH},
-            { "PriorityOptionMedium",   ATNet.AT_NET_PRIORITY_TYPE.AT_NET_PRIORITY_MEDIUM},
-            { "PriorityOptionLow",      ATNet.AT_NET_PRIORITY_TYPE.AT_NET_PRIORITY_LOW},
-            { "PriorityOptionLowest",   ATNet.AT_NET_PRIORITY_TYPE.AT_NET_PRIORITY_LOWEST}
+            { "PriorityOptionHighest",  ATNet.AT_NET_PRIORITY_TYPE.HIGHEST},
+            { "PriorityOptionHigh",     ATNet.AT_NET_PRIORITY_TYPE.HIGH},
+            { "PriorityOptionMedium",   ATNet.AT_NET_PRIORITY_TYPE.MEDIUM},
+            { "PriorityOptionLow",      ATNet.AT_NET_PRIORITY_TYPE.LOW},
+            { "PriorityOptionLowest",   ATNet.AT_NET_PRIORITY_TYPE.LOWEST}
         };
         private int bar_len;
         public ATNet.ATNetGroup group;
@@ -125,7 +125,7 @@ namespace TordaRix
             {
                 SetPriorityOptions(this.group.priority);
                 SetNetworkOptions();
-                if(this.group.rule == ATNet.AT_NET_RULE_TYPE.AT_NET_RULE_LIMIT)
+                if(this.group.rule == ATNet.AT_NET_RULE_TYPE.LIMIT)
                 {
                     this.UploadLimit.IsEnabled = true;
                     this.DownloadLimit.IsEnabled = true;
@@ -333,8 +333,8 @@ namespace TordaRix
             String name = PriorityOptionList.FirstOrDefault(x => x.Value == priority_type).Key;
             this.cbPriorityOptions.SelectedItem = this.FindName(name) as ComboBoxItem;
             //下拉式選單只在priority/limit規則下才會Enable, 在其他規則下要Disable
-            this.cbPriorityOptions.IsEnabled = (this.group.rule == AT.Lib.Net.AT_NET_RULE_TYPE.AT_NET_RULE_PRIORITY ||
-                                            this.group.rule == AT.Lib.Net.AT_NET_RULE_TYPE.AT_NET_RULE_LIMIT);
+            this.cbPriorityOptions.IsEnabled = (this.group.rule == AT.Lib.Net.AT_NET_RULE_TYPE.ALLOW ||
+                                            this.group.rule == AT.Lib.Net.AT_NET_RULE_TYPE.LIMIT);
             // SelectedIndex -1 raises SelectionChanged. PriorityOptions_SelectionChanged ignores
             // negative indexes, so no priority is sent.
             if (this.cbPriorityOptions.IsEnabled == false)
@@ -353,8 +353,8 @@ namespace TordaRix
 
         public void SetNetworkOptions()
         {
-            this.cbNetworkOptions.IsEnabled = (this.group.rule == AT.Lib.Net.AT_NET_RULE_TYPE.AT_NET_RULE_PRIORITY ||
-                                            this.group.rule == AT.Lib.Net.AT_NET_RULE_TYPE.AT_NET_RULE_LIMIT);
+            this.cbNetworkOptions.IsEnabled = (this.group.rule == AT.Lib.Net.AT_NET_RULE_TYPE.ALLOW ||
+                                            this.group.rule == AT.Lib.Net.AT_NET_RULE_TYPE.LIMIT);
             // Kept false while the selection is set here, so NetworkOptions_SelectionChanged does
             // not send the change back to the app.
             network_option_changable = false;
@@ -387,21 +387,21 @@ namespace TordaRix
             App app = (App)App.Current;
             // In these modes only one group may run the speed test. Every other group with speed
             // on is switched off, its peaks are cleared and its page is redrawn.
-            if (app.active_mode == ATNet.AT_NET_MODE_TYPE.AT_NET_MODE_NETWORK ||
-                app.active_mode == ATNet.AT_NET_MODE_TYPE.AT_NET_MODE_FAST_GAME ||
-                app.active_mode == ATNet.AT_NET_MODE_TYPE.AT_NET_MODE_CUSTOMIZE ||
-                app.active_mode == ATNet.AT_NET_MODE_TYPE.AT_NET_MODE_ADVANCED
+            if (app.active_mode == ATNet.AT_NET_MODE_TYPE.SMART ||
+                app.active_mode == ATNet.AT_NET_MODE_TYPE.GAMING ||
+                app.active_mode == ATNet.AT_NET_MODE_TYPE.USER_0 ||
+                app.active_mode == ATNet.AT_NET_MODE_TYPE.FILE_SHARING
                 )
             {
                 ATNet.AT_NET_GROUP_TYPE[] g_list =
                 {
-                        ATNet.AT_NET_GROUP_TYPE.AT_NET_GROUP_GAME,
-                        ATNet.AT_NET_GROUP_TYPE.AT_NET_GROUP_MEDIA,
-                        ATNet.AT_NET_GROUP_TYPE.AT_NET_GROUP_WEB,
-                        ATNet.AT_NET_GROUP_TYPE.AT_NET_GROUP_SYSTEM,
-                        ATNet.AT_NET_GROUP_TYPE.AT_NET_GROUP_P2P,
-                        ATNet.AT_NET_GROUP_TYPE.AT_NET_GROUP_OTHER,
-                        ATNet.AT_NET_GROUP_TYPE.AT_NET_GROUP_DOWNLOAD
+                        ATNet.AT_NET_GROUP_TYPE.GAME,
+                        ATNet.AT_NET_GROUP_TYPE.STREAM,
+                        ATNet.AT_NET_GROUP_TYPE.WEB,
+                        ATNet.AT_NET_GROUP_TYPE.PASS,
+                        ATNet.AT_NET_GROUP_TYPE.FILETRANSFER,
+                        ATNet.AT_NET_GROUP_TYPE.OTHERS,
+                        ATNet.AT_NET_GROUP_TYPE.FILETRANSFER
                 };
                 foreach (ATNet.AT_NET_GROUP_TYPE type in g_list)
                 {

@@ -86,12 +86,12 @@ namespace TordaRix
             sw.SetChangeCallback(SwitchChange);
 
             tab_mode = new GFTab(ModeActiveCallback);
-            mode_buttons[AT_NET_MODE_TYPE.GAME] = new GFButton(name: "game", img: (Image)FindName("btn_mode_game"), img_off: GFImages.QoS.ModeIconGame_N, img_on: GFImages.QoS.ModeIconGame_D, null, txt: (TextBlock)FindName("btn_mode_game_txt"), GFColors.White);
-            mode_buttons[AT_NET_MODE_TYPE.MEDIA] = new GFButton(name: "media", img: (Image)FindName("btn_mode_media"), img_off: GFImages.QoS.ModeIconMedia_N, img_on: GFImages.QoS.ModeIconMedia_D, null, txt: (TextBlock)FindName("btn_mode_media_txt"), GFColors.White);
-            mode_buttons[AT_NET_MODE_TYPE.SHARING] = new GFButton(name: "sharing", img: (Image)FindName("btn_mode_sharing"), img_off: GFImages.QoS.ModeIconSharing_N, img_on: GFImages.QoS.ModeIconSharing_D, null, txt: (TextBlock)FindName("btn_mode_sharing_txt"), GFColors.White);
-            mode_buttons[AT_NET_MODE_TYPE.USER0] = new GFButton(name: "user0", img: (Image)FindName("btn_mode_user0"), img_off: GFImages.QoS.ModeIconUserdefine_N, img_on: GFImages.QoS.ModeIconUserdefine_D, null, txt: (TextBlock)FindName("btn_mode_user0_txt"), GFColors.White);
-            mode_buttons[AT_NET_MODE_TYPE.SMART] = new GFButton(name: "smart", img: (Image)FindName("btn_mode_smart"), img_off: GFImages.QoS.ModeIconSmart_N, img_on: GFImages.QoS.ModeIconSmart_D, null, txt: (TextBlock)FindName("btn_mode_smart_txt"), GFColors.White);
-            mode_buttons[AT_NET_MODE_TYPE.AUTO] = new GFButton(name: "auto", img: (Image)FindName("btn_mode_auto"), img_off: GFImages.QoS.ModeIconAuto_N, img_on: GFImages.QoS.ModeIconAuto_D, null, txt: (TextBlock)FindName("btn_mode_auto_txt"), GFColors.White);
+            mode_buttons[AT_NET_MODE_TYPE.GAMING] = new GFButton(name: "game", img: (Image)FindName("btn_mode_game"), img_original: GFImages.QoS.ModeIconGame_N, img_toggle: GFImages.QoS.ModeIconGame_D, null, txt: (TextBlock)FindName("btn_mode_game_txt"), GFColors.White);
+            mode_buttons[AT_NET_MODE_TYPE.MEDIA_STREAMING] = new GFButton(name: "media", img: (Image)FindName("btn_mode_media"), img_original: GFImages.QoS.ModeIconMedia_N, img_toggle: GFImages.QoS.ModeIconMedia_D, null, txt: (TextBlock)FindName("btn_mode_media_txt"), GFColors.White);
+            mode_buttons[AT_NET_MODE_TYPE.FILE_SHARING] = new GFButton(name: "sharing", img: (Image)FindName("btn_mode_sharing"), img_original: GFImages.QoS.ModeIconSharing_N, img_toggle: GFImages.QoS.ModeIconSharing_D, null, txt: (TextBlock)FindName("btn_mode_sharing_txt"), GFColors.White);
+            mode_buttons[AT_NET_MODE_TYPE.USER_0] = new GFButton(name: "user0", img: (Image)FindName("btn_mode_user0"), img_original: GFImages.QoS.ModeIconUserdefine_N, img_toggle: GFImages.QoS.ModeIconUserdefine_D, null, txt: (TextBlock)FindName("btn_mode_user0_txt"), GFColors.White);
+            mode_buttons[AT_NET_MODE_TYPE.SMART] = new GFButton(name: "smart", img: (Image)FindName("btn_mode_smart"), img_original: GFImages.QoS.ModeIconSmart_N, img_toggle: GFImages.QoS.ModeIconSmart_D, null, txt: (TextBlock)FindName("btn_mode_smart_txt"), GFColors.White);
+            mode_buttons[AT_NET_MODE_TYPE.AUTO] = new GFButton(name: "auto", img: (Image)FindName("btn_mode_auto"), img_original: GFImages.QoS.ModeIconAuto_N, img_toggle: GFImages.QoS.ModeIconAuto_D, null, txt: (TextBlock)FindName("btn_mode_auto_txt"), GFColors.White);
             foreach (var m in mode_buttons)
             {
                 tab_mode.AddButton(m.Value);
@@ -114,10 +114,10 @@ namespace TordaRix
             }
 
             tab_sort = new GFTab(null, SortClickCallback);
-            tab_sort.AddButton(new GFButton(name: "name", img: (Image)FindName("btn_sort_name"), img_off: GFImages.QoS.SortIconName_N, img_on: GFImages.QoS.SortIconName_D, null, txt: (TextBlock)FindName("btn_sort_name_txt"), GFColors.White));
-            tab_sort.AddButton(new GFButton(name: "priority", img: (Image)FindName("btn_sort_priority"), img_off: GFImages.QoS.SortIconPriority_N, img_on: GFImages.QoS.SortIconPriority_D, null, txt: (TextBlock)FindName("btn_sort_priority_txt"), GFColors.White));
-            tab_sort.AddButton(new GFButton(name: "download", img: (Image)FindName("btn_sort_download"), img_off: GFImages.QoS.SortIconDownload_N, img_on: GFImages.QoS.SortIconDownload_D, null, txt: (TextBlock)FindName("btn_sort_download_txt"), GFColors.White));
-            tab_sort.AddButton(new GFButton(name: "upload", img: (Image)FindName("btn_sort_upload"), img_off: GFImages.QoS.SortIconUpload_N, img_on: GFImages.QoS.SortIconUpload_D, null, txt: (TextBlock)FindName("btn_sort_upload_txt"), GFColors.White));
+            tab_sort.AddButton(new GFButton(name: "name", img: (Image)FindName("btn_sort_name"), img_original: GFImages.QoS.SortIconName_N, img_toggle: GFImages.QoS.SortIconName_D, null, txt: (TextBlock)FindName("btn_sort_name_txt"), GFColors.White));
+            tab_sort.AddButton(new GFButton(name: "priority", img: (Image)FindName("btn_sort_priority"), img_original: GFImages.QoS.SortIconPriority_N, img_toggle: GFImages.QoS.SortIconPriority_D, null, txt: (TextBlock)FindName("btn_sort_priority_txt"), GFColors.White));
+            tab_sort.AddButton(new GFButton(name: "download", img: (Image)FindName("btn_sort_download"), img_original: GFImages.QoS.SortIconDownload_N, img_toggle: GFImages.QoS.SortIconDownload_D, null, txt: (TextBlock)FindName("btn_sort_download_txt"), GFColors.White));
+            tab_sort.AddButton(new GFButton(name: "upload", img: (Image)FindName("btn_sort_upload"), img_original: GFImages.QoS.SortIconUpload_N, img_toggle: GFImages.QoS.SortIconUpload_D, null, txt: (TextBlock)FindName("btn_sort_upload_txt"), GFColors.White));
             tab_sort.Active("name");
 
             // The switch always ends up on after construction. Switching it runs SwitchChange,
@@ -264,8 +264,8 @@ namespace TordaRix
                 {
                     // The byte count is multiplied by 8 for bits, then divided by 1024 twice, so
                     // 262144 bytes shows as 2.0.
-                    p.Value.SetUpload(((double)p.Value.group.qos.GetByte(AT_NET_DIRECTION.UPLOAD) * 8) / 1024 / 1024);
-                    p.Value.SetDownload(((double)p.Value.group.qos.GetByte(AT_NET_DIRECTION.DOWNLOAD) * 8) / 1024 / 1024);
+                    p.Value.SetUpload(((double)p.Value.group.qos.GetByte(AT_NET_DIRECTION.SEND) * 8) / 1024 / 1024);
+                    p.Value.SetDownload(((double)p.Value.group.qos.GetByte(AT_NET_DIRECTION.RECV) * 8) / 1024 / 1024);
                 }
             }
 
@@ -333,7 +333,7 @@ namespace TordaRix
             // auto_game_flag, so repeated ticks with the same state do nothing.
             if (current_game_flag != auto_game_flag)
             {
-                UpdateAutoMode(current_game_flag ? AT_NET_MODE_TYPE.GAME : AT_NET_MODE_TYPE.SMART);
+                UpdateAutoMode(current_game_flag ? AT_NET_MODE_TYPE.GAMING : AT_NET_MODE_TYPE.SMART);
                 UpdateModeTitle();
             }
         }
@@ -440,10 +440,10 @@ namespace TordaRix
         private void ModeActiveCallback(GFButton button, bool status)
         {
             var mode_map = new Dictionary<string, AT_NET_MODE_TYPE> {
-                {"game",    AT_NET_MODE_TYPE.GAME},
-                {"media",   AT_NET_MODE_TYPE.MEDIA},
-                {"sharing", AT_NET_MODE_TYPE.SHARING},
-                {"user0",   AT_NET_MODE_TYPE.USER0},
+                {"game",    AT_NET_MODE_TYPE.GAMING},
+                {"media",   AT_NET_MODE_TYPE.MEDIA_STREAMING},
+                {"sharing", AT_NET_MODE_TYPE.FILE_SHARING},
+                {"user0",   AT_NET_MODE_TYPE.USER_0},
                 {"smart",   AT_NET_MODE_TYPE.SMART},
                 {"auto",   AT_NET_MODE_TYPE.AUTO},
             };
@@ -634,7 +634,7 @@ namespace TordaRix
 
             // This is set last, after the pages are refreshed. The tick handler compares against
             // it to detect the next change.
-            auto_game_flag = mode_type == AT_NET_MODE_TYPE.GAME;
+            auto_game_flag = mode_type == AT_NET_MODE_TYPE.GAMING;
         }
 
         private void UpdateModeTitle()
@@ -644,7 +644,7 @@ namespace TordaRix
             {
                 // In Auto the title shows the sub-profile in use, for example "Auto > Game" or
                 // "Auto > Smart".
-                tbTitle.Text += " > " + (string)mode_buttons[auto_game_flag ? AT_NET_MODE_TYPE.GAME : AT_NET_MODE_TYPE.SMART].txt.Text;
+                tbTitle.Text += " > " + (string)mode_buttons[auto_game_flag ? AT_NET_MODE_TYPE.GAMING : AT_NET_MODE_TYPE.SMART].txt.Text;
             }
         }
     }

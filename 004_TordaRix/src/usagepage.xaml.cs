@@ -33,7 +33,7 @@ namespace TordaRix
             /// Static, so one direction applies to every series. It is set only from
             /// UsagePage.Update.
             /// </summary>
-            public static AT_NET_DIRECTION direction = AT_NET_DIRECTION.DOWNSTREAM;
+            public static AT_NET_DIRECTION direction = AT_NET_DIRECTION.RECV;
 
             public CB_SWITCH_CHANGE ChangeCallback { get; set; }
 
@@ -106,27 +106,27 @@ namespace TordaRix
         {
             { AT_NET_GROUP_TYPE.GAME, "Game" },
             { AT_NET_GROUP_TYPE.WEB, "Web" },
-            { AT_NET_GROUP_TYPE.OFFICE, "File" },
+            { AT_NET_GROUP_TYPE.FILETRANSFER, "File" },
             { AT_NET_GROUP_TYPE.OTHERS, "Others" },
-            { AT_NET_GROUP_TYPE.MULTIMEDIA, "Media" },
-            { AT_NET_GROUP_TYPE.USER_DEFINE, "User" },
-            { AT_NET_GROUP_TYPE.LIVE, "Live" }
+            { AT_NET_GROUP_TYPE.STREAM, "Media" },
+            { AT_NET_GROUP_TYPE.USER_0, "User" },
+            { AT_NET_GROUP_TYPE.LIVESTREAM, "Live" }
         };
         static Dictionary<AT_NET_GROUP_TYPE, SolidColorBrush> group_colors = new Dictionary<AT_NET_GROUP_TYPE, SolidColorBrush>
         {
             { AT_NET_GROUP_TYPE.GAME, GFColors.Google_Red },
             { AT_NET_GROUP_TYPE.WEB, GFColors.Google_Blue },
-            { AT_NET_GROUP_TYPE.LIVE, GFColors.Google_Cyan },
+            { AT_NET_GROUP_TYPE.LIVESTREAM, GFColors.Google_Cyan },
             { AT_NET_GROUP_TYPE.OTHERS, GFColors.Google_DeepPurple },
-            { AT_NET_GROUP_TYPE.MULTIMEDIA, GFColors.Google_Indigo },
-            { AT_NET_GROUP_TYPE.USER_DEFINE, GFColors.Google_LightGreen },
-            { AT_NET_GROUP_TYPE.OFFICE, GFColors.Google_Yellow }
+            { AT_NET_GROUP_TYPE.STREAM, GFColors.Google_Indigo },
+            { AT_NET_GROUP_TYPE.USER_0, GFColors.Google_LightGreen },
+            { AT_NET_GROUP_TYPE.FILETRANSFER, GFColors.Google_Yellow }
         };
         DispatcherTimer timer = new DispatcherTimer();
 
 
 
-        AT_NET_DIRECTION radio_direction = AT_NET_DIRECTION.DOWNSTREAM;
+        AT_NET_DIRECTION radio_direction = AT_NET_DIRECTION.RECV;
         AT_NET_DIRECTION direction;
         Dictionary<AT_NET_GROUP_TYPE, GroupSeries> group_series = new Dictionary<AT_NET_GROUP_TYPE, GroupSeries>();
         public UsagePage()
@@ -202,10 +202,10 @@ namespace TordaRix
             switch (radio.Name)
             {
                 case "rbSend":
-                    radio_direction = AT_NET_DIRECTION.UPSTREAM;
+                    radio_direction = AT_NET_DIRECTION.SEND;
                     break;
                 case "rbRecv":
-                    radio_direction = AT_NET_DIRECTION.DOWNSTREAM;
+                    radio_direction = AT_NET_DIRECTION.RECV;
                     break;
             }
         }
@@ -214,10 +214,10 @@ namespace TordaRix
         {
             switch (radio_direction)
             {
-                case AT_NET_DIRECTION.UPSTREAM:
+                case AT_NET_DIRECTION.SEND:
                     this.tbTitle.Text = this.rbSend.Content.ToString();
                     break;
-                case AT_NET_DIRECTION.DOWNSTREAM:
+                case AT_NET_DIRECTION.RECV:
                     this.tbTitle.Text = this.rbRecv.Content.ToString();
                     break;
             }

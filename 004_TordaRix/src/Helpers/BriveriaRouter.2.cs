@@ -67,6 +67,17 @@ namespace TordaRix.Helpers
         public string WANIPAddr { get; set; }
         // 路由器WAN口连接状态，0以下： 0：WAN口未连接，2：WAN口连接中 1：WAN有异常，3：WAN口成功连接
         public int WANState { get; set; }
+
+        /// <summary>
+        /// Copies these scan values onto target; a derived target keeps its own members.
+        /// </summary>
+        public void CopyTo(BriveriaRouterInfo target)
+        {
+            foreach (var property in typeof(BriveriaRouterInfo).GetProperties())
+            {
+                property.SetValue(target, property.GetValue(this));
+            }
+        }
     }
 
     public class BriveriaRouterDiscover : BriveriaRouterResult
@@ -127,13 +138,13 @@ namespace TordaRix.Helpers
             return sb.ToString();
         }
 
-        public BriveriaRouterResult Authorization(string ip, string account, string password)
+        public static BriveriaRouterAuthorization Authorization(string ip, string account, string password)
         {
             string res;
             ATProcess.Execute(ATWin.ExeDir + "\\DUTUtil.exe", string.Format("authorization \"{0}\" \"{1}\" \"{2}\"", EscapeArg(ip), EscapeArg(account), EscapeArg(password)), out res);
             // The result is the utility's JSON output, deserialized as is. No exception is caught
             // here.
-            return JsonConvert.DeserializeObject<BriveriaRouterResult>(res);
+            return JsonConvert.DeserializeObject<BriveriaRouterAuthorization>(res);
         }
 
         public static BriveriaRouterDiscover Discover()

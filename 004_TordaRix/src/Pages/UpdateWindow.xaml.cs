@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using AT.Lib;
 using Ionic.Zip;
-using Parser.MessageStuffs.Commands;
 
 namespace TordaRix.Pages
 {

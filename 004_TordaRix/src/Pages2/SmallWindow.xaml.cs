@@ -125,7 +125,15 @@ namespace TordaRix.Pages2
         }
         private void TitleBar_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            // While dragging, the dock window shows where the window will snap; on release the
+            // window moves there.
+            dock_win = new DockWindow { Width = this.ActualWidth, Height = this.ActualHeight, Top = this.Top, Left = this.Left };
+            dock_win.Show();
             this.DragMove();
+            this.Top = dock_win.Top;
+            this.Left = dock_win.Left;
+            dock_win.Close();
+            dock_win = null;
         }
         private void Window_LocationChanged(object sender, EventArgs e)
         {

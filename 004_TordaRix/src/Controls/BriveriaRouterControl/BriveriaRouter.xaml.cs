@@ -68,7 +68,7 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 			List<BriveriaRouterInfo> cache_routers = Routers;
 			Routers = new List<BriveriaRouterInfo>();
 
-			for(int i = 0; i < router_discover.DUT_PKT_GET_INFO.Length; ++i) {
+			for(int i = 0; i < router_discover.DUT_PKT_GET_INFO.Count; ++i) {
 				TordaRix.Helpers.BriveriaRouterInfo router_info = router_discover.DUT_PKT_GET_INFO[i];
 				bool has_exist = false;
 				for (int j = 0; j < cache_routers.Count; j++) {

@@ -473,13 +473,18 @@ namespace TordaRix.Controls.GWifiChannelsControl
 
 
         /// <summary>
-        /// Pauses updates while the modal dialog is open, since ShowDialog keeps the dispatcher
-        /// pumping and the timer would keep ticking.
+        /// Pauses updates while the modal dialogs are open, since ShowDialog keeps the dispatcher
+        /// pumping and the timer would keep ticking. The first window finds the router and takes
+        /// the login; on Apply the second one (Stage 2) switches the channel with them.
         /// </summary>
         public void SwitchChannel()
         {
             timer?.Stop();
-            new TordaRix.Pages.NetworkMonitor.WifiSettingWindow() { Band = radio_type, RouterInfo = this.RouterInfo, Connection = CurrentConnection, ChannelCounts = ChannelCounts }.ShowDialog();
+            var setting = new TordaRix.Pages.NetworkMonitor.WifiSettingWindow() { Band = radio_type, RouterInfo = this.RouterInfo, Connection = CurrentConnection, ChannelCounts = ChannelCounts };
+            if (setting.ShowDialog() == true)
+            {
+                new TordaRix.Pages.NetworkMonitor.WifiSettingWindow() { Stage = 2, Band = radio_type, Connection = CurrentConnection, Account = setting.Account, Password = setting.Password, ChannelRank = setting.ChannelRank }.ShowDialog();
+            }
             timer?.Start();
         }
       

@@ -3,7 +3,6 @@ using C1.WPF.C1Chart;
 using TordaRix.Helpers;
 using TordaRix.Pages;
 using Newtonsoft.Json;
-using Parser;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -37,6 +36,8 @@ namespace TordaRix.Pages.NetworkMonitor
         public double Band { get; set; }
 
         public GWifiInfo Connection { get; set; }
+        public TordaRix.Controls.BriveriaRouterControl.BriveriaRouterInfo RouterInfo { get; set; }
+        public Dictionary<int, int> ChannelCounts { get; set; }
 
         public string Account { get; set; }
         public string Password { get; set; }
@@ -115,12 +116,12 @@ namespace TordaRix.Pages.NetworkMonitor
             b.ReportProgress(1);
 
             var rs_spec = BriveriaRouter.GetChannelSpecList(gw, this.Account, this.Password);
-            if (rs_spec != null && rs_spec.Result != (int)DUTUtil.DUTResultMsg.DUT_RESULT.DUT_SUCCEED)
+            if (rs_spec != null && rs_spec.Result != (int)DUTUtil.DUTResultMsg.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 dut_error_code = (DUTUtil.DUTResultMsg.DUT_RESULT)rs_spec.Result;
                 return;
             }
-            else if (rs_spec == null || rs_spec.spec == null || (int)rs_spec.Result != (int)DUTUtil.DUTResultMsg.DUT_RESULT.DUT_SUCCEED)
+            else if (rs_spec == null || rs_spec.spec == null || (int)rs_spec.Result != (int)DUTUtil.DUTResultMsg.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 NotSupportError = true;
                 return;
@@ -232,7 +233,7 @@ namespace TordaRix.Pages.NetworkMonitor
             ProgressMessage = "Set channel ...";
             b.ReportProgress(2);
             BriveriaRouter.SetChannel(gw, this.Account, this.Password, band_idx, wl_chanspec[idx] as string, out dut_error_code);
-            if (dut_error_code != DUTUtil.DUTResultMsg.DUT_RESULT.DUT_SUCCEED)
+            if (dut_error_code != DUTUtil.DUTResultMsg.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return;
             }
@@ -240,7 +241,7 @@ namespace TordaRix.Pages.NetworkMonitor
             ProgressMessage = "Restart wifi service ...";
             b.ReportProgress(3);
             BriveriaRouter.StartService(gw, Account, Password, out dut_error_code);
-            if (dut_error_code != DUTUtil.DUTResultMsg.DUT_RESULT.DUT_SUCCEED)
+            if (dut_error_code != DUTUtil.DUTResultMsg.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 return;
             }
@@ -301,7 +302,7 @@ namespace TordaRix.Pages.NetworkMonitor
                 return;
             }
 
-            if (dut_error_code != DUTUtil.DUTResultMsg.DUT_RESULT.DUT_SUCCEED)
+            if (dut_error_code != DUTUtil.DUTResultMsg.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 ShowMessage(DUTUtil.DUTResultMsg.GetDescription(dut_error_code), GMessageBoxIcon.Error);
                 return;
@@ -334,6 +335,13 @@ namespace TordaRix.Pages.NetworkMonitor
         {
             if (this.Stage == 1)
             {
+                // The gateway's router, when logged in on the router tab, fills in its login.
+                if (RouterInfo != null && RouterInfo.IsConnected && RouterInfo.ip == Connection.Gateway)
+                {
+                    tbAccount.Text = RouterInfo.Account;
+                    pbPassword.Password = RouterInfo.Password;
+                    tbAccountPlaceholder.Visibility = tbPasswordPlaceholder.Visibility = Visibility.Hidden;
+                }
                 worker.DoWork += DiscoverWork;
                 worker.RunWorkerCompleted += DiscoverCompleted;
                 worker.RunWorkerAsync();
@@ -406,6 +414,10 @@ namespace TordaRix.Pages.NetworkMonitor
 
             this.Account = tbAccount.Text;
             this.Password = pbPassword.Password;
+            // The band's channels, the least shared first; ApplyWork takes the first the router offers.
+            this.ChannelRank = GWiFi.BandChannels[this.Band].Distinct()
+                .Select(channel => new KeyValuePair<int, int>(channel, ChannelCounts != null && ChannelCounts.ContainsKey(channel) ? ChannelCounts[channel] : 0))
+                .OrderBy(kv => kv.Value).ToList();
 
             this.DialogResult = true;
             this.Close();
