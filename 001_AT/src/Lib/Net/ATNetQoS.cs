@@ -177,6 +177,9 @@ namespace AT.Lib.Net
             while (true)
             {
                 buffers_event.WaitOne();
+                // The reset comes before draining, so a Set that lands during the drain is not
+                // lost: it leads to another round.
+                buffers_event.Reset();
                 // Loop to process all queue even if all packets was added after exit a loop.
                 int process_cnt;
                 // Repeats until a whole pass moves nothing, so packets that arrive during a pass
@@ -224,9 +227,6 @@ namespace AT.Lib.Net
                         }
                     }
                 } while (process_cnt != 0);
-                // The reset happens after draining. A Set that lands between the final empty pass
-                // and this line is lost until the next timer tick re-signals.
-                buffers_event.Reset();
             }
         }
 
@@ -249,13 +249,12 @@ namespace AT.Lib.Net
             while (true)
             {
                 queue_event.WaitOne();
+                // Reset before the drain, as above.
+                queue_event.Reset();
                 while(queue.TryDequeue(out ATNetPacket pkt))
                 {
                     pkt.PostProcess();
                 }
-                // Same race as above: a Set that lands after the drain and before this reset can
-                // leave packets queued until another enqueue.
-                queue_event.Reset();
             }
         }
     }
