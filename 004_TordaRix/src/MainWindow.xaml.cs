@@ -45,6 +45,7 @@ namespace TordaRix
             // Other instances signal this one by creating files. The callback only records open
             // requests, and the timer tick acts on them.
             file_watcher.AddCallback("OpenSmallWindow", SignalCreatedCallback, WatcherChangeTypes.Created);
+            InitializeComponent();
         }
 
         public override void EndInit()

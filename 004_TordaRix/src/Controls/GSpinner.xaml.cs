@@ -19,14 +19,14 @@ namespace TordaRix.Controls
         {
             this.Visibility = Visibility.Visible;
             SpinnerBox.Visibility = Visibility.Visible;
-            ((Storyboard)this.FindResource("RotateSpinner")).Begin();
+            ((Storyboard)this.FindResource("RotateSpinner")).Begin(this, true);
         }
         /// <summary>
         /// Hidden rather than Collapsed keeps the spinner's layout space reserved.
         /// </summary>
         public void Stop()
         {
-            ((Storyboard)this.FindResource("RotateSpinner")).Stop();
+            ((Storyboard)this.FindResource("RotateSpinner")).Stop(this);
             SpinnerBox.Visibility = Visibility.Hidden;
             this.Visibility = Visibility.Hidden;
         }

@@ -127,12 +127,12 @@ namespace TordaRix.Pages
         private void StartSpinner()
         {
             Spinner.Visibility = Visibility.Visible;
-            (FindResource("RotateSpinner") as Storyboard).Begin();
+            (FindResource("RotateSpinner") as Storyboard).Begin(this, true);
         }
         private void StopSpinner()
         {
             Spinner.Visibility = Visibility.Hidden;
-            (FindResource("RotateSpinner") as Storyboard).Stop();
+            (FindResource("RotateSpinner") as Storyboard).Stop(this);
         }
 
         private async Task CheckUpdateAsync()

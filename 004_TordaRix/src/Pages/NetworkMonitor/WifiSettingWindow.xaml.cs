@@ -315,7 +315,7 @@ namespace TordaRix.Pages.NetworkMonitor
         {
             MsgBox.Visibility = Visibility.Hidden;
             SpinnerBox.Visibility = Visibility.Visible;
-            (FindResource("RotateSpinner") as Storyboard).Begin();
+            (FindResource("RotateSpinner") as Storyboard).Begin(this, true);
             if (msg != null)
                 ShowLoadingMsg(msg);
         }
@@ -323,7 +323,7 @@ namespace TordaRix.Pages.NetworkMonitor
         private void StopSpinner()
         {
             SpinnerBox.Visibility = Visibility.Hidden;
-            (FindResource("RotateSpinner") as Storyboard).Stop();
+            (FindResource("RotateSpinner") as Storyboard).Stop(this);
         }
 
         private void ShowLoadingMsg(string msg)
