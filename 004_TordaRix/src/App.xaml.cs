@@ -28,6 +28,7 @@ namespace TordaRix
         /// </summary>
         public int start_window = 0;
         public ATNetCore net;
+        public ATProcessManager process_manager = new ATProcessManager();
         public GFNetworkMonitor net_monitor = new GFNetworkMonitor();
         /// <summary>
         /// Pages add their handlers; called after the language changes (and by pages on load).
@@ -77,9 +78,27 @@ namespace TordaRix
                 {
                     net.events.groups[(int)group["enum_id"]].AddCorp((string)corp["name"]);
                 }
+                foreach (var ip in db.Tables["ips"].Where(row => row["group_id"] == group["group_id"]))
+                {
+                    net.events.groups[(int)group["enum_id"]].AddIP((string)ip["ip"]);
+                }
             }
             netfilter_initialized = net.Start();
             ApplyMode(GFConfig.Mode);
+
+            // Smart mode's foreground program: shown on the QoS page, its packets skip the priority queue.
+            process_manager.ForegroundWindowChanged += (process) =>
+            {
+                QosPage.foreground_window_title = process.MainWindowTitle;
+                string name = process.ProcessName;
+                try
+                {
+                    name = System.IO.Path.GetFileName(process.MainModule.FileName);
+                }
+                catch { } // as ATNetEvents names a program whose path it cannot read
+                ATNetExeInfo.foreground_name = name;
+            };
+            process_manager.Start();
 
             notifyicon = new GFNotifyIcon();
             MainWindow = new MainWindow();
@@ -92,6 +111,7 @@ namespace TordaRix
         protected override void OnExit(ExitEventArgs e)
         {
             if (notifyicon != null) notifyicon.Visible = false;
+            process_manager.Stop();
             if (netfilter_initialized) net.Stop();
             base.OnExit(e);
         }

@@ -119,8 +119,8 @@ namespace TordaRix
             // Get current culture
             CultureInfo currentCulture = CultureInfo.CurrentCulture;
             // Walks from a specific culture to its parents, e.g. fr-CA then fr, stopping at the
-            // first one with a file.
-            while (currentCulture != null)
+            // first one with a file; the invariant culture, its own parent, ends the walk.
+            while (currentCulture != null && !currentCulture.Equals(CultureInfo.InvariantCulture))
             {
                 if (CulturesHelper.Languages.Contains(currentCulture))
                 {

@@ -33,6 +33,7 @@ namespace TordaRix
 			this.img.MouseLeave += Handler_MouseLeave;
 			this.img.MouseLeftButtonUp += Handler_MouseLeftButtonUp;
 			img_source = img_original;
+			this.img.Source = img_source;
 			// Missing hover or active images fall back down the chain: active to toggle, toggle to
 			// original, so all three can end up the same image.
 			this.img_toggle = img_toggle ?? img_source;

@@ -129,7 +129,7 @@ namespace TordaRix
                         break;
                     if (info != null)
                     {
-                        string glob_path = ATUtil.NormalizeFileName(info.path);
+                        string glob_path = ATUtil.NormalizeFileName(info.path ?? info.name);
                         try
                         {
                             // An exe already in the database takes its stored group, and

@@ -143,6 +143,28 @@ namespace Tests
         }
 
         [Fact]
+        public void ForegroundWindowOwnerIsRaised()
+        {
+            // The user32 stand-in's foreground window is the pid in the file named by USER32_FOREGROUND
+            var foreground = Run.TempFile();
+            Environment.SetEnvironmentVariable("USER32_FOREGROUND", foreground);
+            var raised = new System.Collections.Concurrent.BlockingCollection<Process>();
+            var manager = new ATProcessManager();
+            manager.ForegroundWindowChanged += raised.Add;
+            manager.Start();
+            try
+            {
+                File.WriteAllText(foreground, Process.GetCurrentProcess().Id.ToString());
+                Assert.True(raised.TryTake(out Process process, 10000));
+                Assert.Equal(Process.GetCurrentProcess().Id, process.Id);
+            }
+            finally
+            {
+                manager.Stop();
+            }
+        }
+
+        [Fact]
         public void PlatformWithoutWmi()
         {
             // Mono has no WMI: no maker, no product, chassis unknown -> treated as a notebook

@@ -51,6 +51,27 @@ namespace Tests
         }
 
         [Fact]
+        public void GameBoostSwitchesOnAndOff()
+        {
+            // As the game boost window runs DUTUtil.exe through the helpers, then logs in again
+            var routers = Run.TempFile();
+            File.Copy(Path.Combine(Run.Stubs, "routers.txt"), routers);
+            Environment.SetEnvironmentVariable("DUTUTIL_ROUTERS", routers);
+            Func<BriveriaRouterAuthorization> login = () => JsonConvert.DeserializeObject<BriveriaRouterAuthorization>(
+                Run.Program("DUTUtil.exe", "authorization " + Router, new Dictionary<string, string> { ["DUTUTIL_ROUTERS"] = routers }));
+
+            BriveriaRouter.EnableQoSAdaptive("127.0.0.2", "admin", "admin", 0, 1000, 2000, "{\"customize\":[5,4,3,2,1,0]}", out DUT_RESULT result);
+            Assert.Equal(DUT_RESULT.DUT_RESULT_SUCCESS, result);
+            var on = login();
+            Assert.Equal((true, 1, 0, 1000, 2000), (on.QoSEnable, on.QoSType, on.Adaptive.Type, on.Adaptive.Upload, on.Adaptive.Download));
+            Assert.Equal(new[] { 5, 4, 3, 2, 1, 0 }, on.Adaptive.Customize);
+
+            BriveriaRouter.DisableQoS("127.0.0.2", "admin", "admin", out result);
+            Assert.Equal(DUT_RESULT.DUT_RESULT_SUCCESS, result);
+            Assert.False(login().QoSEnable);
+        }
+
+        [Fact]
         public void DiscoverListsTheRoutersOnTheGateways()
         {
             var found = Dut<BriveriaRouterDiscover>("infosvDiscover").DUT_PKT_GET_INFO;

@@ -50,6 +50,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ProgramMovedToAnotherGroupKeepsItOnTheNextStart()
+        {
+            // As SetGroupWindow saves a program that gf.db holds already
+            var db = FreshDB();
+            var exe = db.GetExe("steam.exe");
+            Assert.Equal(AT_NET_GROUP_TYPE.GAME, db.group_types[(long)exe["group_id"]]);
+            exe["group_id"] = db.GetGroup(AT_NET_GROUP_TYPE.WEB)["group_id"];
+            db.UpdateExe(exe);
+
+            Assert.Equal(AT_NET_GROUP_TYPE.WEB, db.group_types[(long)new GFDB().GetExe("steam.exe")["group_id"]]);
+        }
+
+        [Fact]
         public void PolicyIsReadUpdatedAndResetToTheShippedOne()
         {
             var db = FreshDB();

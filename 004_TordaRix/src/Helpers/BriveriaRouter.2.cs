@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows;
@@ -201,6 +202,45 @@ namespace TordaRix.Helpers
             catch
             {
             }
+        }
+
+        /// <summary>
+        /// Game boost on: QoS on with type 1 and the given adaptive type, upload, download and
+        /// customize JSON ({"customize":[...]}). DUTUtil.exe's path is built as GWiFi builds
+        /// ScanWifi.exe's.
+        /// </summary>
+        public static void EnableQoSAdaptive(string ip, string account, string password, int type, int upload, int download, string customize, out DUT_RESULT error_code)
+        {
+            string resString;
+            ATProcess.Execute(Path.Combine(ATWin.ExeDir, "DUTUtil.exe"), string.Format("enableQoSAdaptive \"{0}\" \"{1}\" \"{2}\" {3} {4} {5} \"{6}\"", EscapeArg(ip), EscapeArg(account), EscapeArg(password), type, upload, download, EscapeArg(customize)), out resString);
+            error_code = GetResult(resString);
+        }
+
+        public static void DisableQoS(string ip, string account, string password, out DUT_RESULT error_code)
+        {
+            string resString;
+            ATProcess.Execute(Path.Combine(ATWin.ExeDir, "DUTUtil.exe"), string.Format("disableQoS \"{0}\" \"{1}\" \"{2}\"", EscapeArg(ip), EscapeArg(account), EscapeArg(password)), out resString);
+            error_code = GetResult(resString);
+        }
+
+        /// <summary>
+        /// The output's Result; UNKNOWN when the output is missing, is not JSON, or has no
+        /// integer Result.
+        /// </summary>
+        static DUT_RESULT GetResult(string resString)
+        {
+            try
+            {
+                int res;
+                if (int.TryParse(JObject.Parse(resString.Trim())?.SelectToken("Result")?.ToString(), out res))
+                {
+                    return (DUT_RESULT)res;
+                }
+            }
+            catch
+            {
+            }
+            return DUT_RESULT.DUT_RESULT_RESPONSE_STATUS_UNKNOWN;
         }
 
 

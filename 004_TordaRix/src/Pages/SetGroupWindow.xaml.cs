@@ -6,8 +6,9 @@ using System.Windows.Controls;
 namespace TordaRix.Pages
 {
     /// <summary>
-    /// Lets the user put a program that could not be classified into a group; the choice is saved
-    /// in gf.db. With from_queue it goes on with the next program of new_exe_queue.
+    /// Lets the user put a program into a group: one that could not be classified, or one moved
+    /// from its group's list; the choice is saved in gf.db. With from_queue it goes on with the
+    /// next program of new_exe_queue.
     /// </summary>
     public partial class SetGroupWindow : Window
     {
@@ -56,7 +57,18 @@ namespace TordaRix.Pages
         {
             var group_type = (AT_NET_GROUP_TYPE)((ComboBoxItem)cbGroups.SelectedItem).Tag;
             info.group_type = group_type;
-            ((App)Application.Current).db.NewExe(group_type, info.name, info.path);
+            // A program gf.db holds already (its name is the key) moves to the group; a new one is added.
+            var db = ((App)Application.Current).db;
+            var exe = db.GetExe(info.name);
+            if (exe != null)
+            {
+                exe["group_id"] = db.GetGroup(group_type)["group_id"];
+                db.UpdateExe(exe);
+            }
+            else
+            {
+                db.NewExe(group_type, info.name, info.path);
+            }
             Next();
         }
 

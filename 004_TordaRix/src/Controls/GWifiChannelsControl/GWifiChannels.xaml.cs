@@ -385,7 +385,8 @@ namespace TordaRix.Controls.GWifiChannelsControl
         }
 
         /// <summary>
-        /// Tag holds the band as a number (2.4, 5, 60). If parsing fails, radio_type becomes 0.
+        /// Tag holds the band as a number (2.4, 5, 60), read with a point on every locale. If parsing
+        /// fails, radio_type becomes 0.
         /// </summary>
         private void RadioButton_Checked(object sender, RoutedEventArgs e)
         {
@@ -394,7 +395,7 @@ namespace TordaRix.Controls.GWifiChannelsControl
             GWifiChannelChart.color_idx = 0;
 
             RadioButton rb = sender as RadioButton;
-            double.TryParse(rb.Tag.ToString(), out radio_type);
+            double.TryParse(rb.Tag.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out radio_type);
             tbTitle.Text = rb.Content.ToString();
 
             this.current_connections.Clear();
