@@ -166,42 +166,18 @@ namespace TordaRix.Helpers
 
         public static void SetChannel(string ip, string account, string password, int band, string channel, out DUT_RESULT error_code)
         {
-            // The code stays UNKNOWN whenever the output is missing, is not JSON, or has no
-            // integer Result.
-            error_code = DUT_RESULT.DUT_RESULT_RESPONSE_STATUS_UNKNOWN;
             string resString;
             // The band is an int, so it is formatted without escaping. All the other arguments are
             // escaped.
             ATProcess.Execute(ATWin.ExeDir + "\\DUTUtil.exe", string.Format("setChannel \"{0}\" \"{1}\" \"{2}\" \"{3}\" \"{4}\"", EscapeArg(ip), EscapeArg(account), EscapeArg(password), band, EscapeArg(channel)), out resString);
-            try
-            {
-                int res;
-                if (int.TryParse(JObject.Parse(resString.Trim())?.SelectToken("Result")?.ToString(), out res))
-                {
-                    error_code = (DUT_RESULT)res;
-                }
-            }
-            catch
-            {
-            }
+            error_code = GetResult(resString);
         }
         
         public static void StartService(string ip, string account, string password, out DUT_RESULT error_code)
         {
-            error_code = DUT_RESULT.DUT_RESULT_RESPONSE_STATUS_UNKNOWN;
             string resString;
             ATProcess.Execute(ATWin.ExeDir + "\\DUTUtil.exe", string.Format("startSingleService \"{0}\" \"{1}\" \"{2}\"", EscapeArg(ip), EscapeArg(account), EscapeArg(password)), out resString);
-            try
-            {
-                int res;
-                if (int.TryParse(JObject.Parse(resString.Trim())?.SelectToken("Result")?.ToString(), out res))
-                {
-                    error_code = (DUT_RESULT)res;
-                }
-            }
-            catch
-            {
-            }
+            error_code = GetResult(resString);
         }
 
         /// <summary>
