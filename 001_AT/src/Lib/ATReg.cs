@@ -25,15 +25,17 @@ namespace AT.Lib
 
         public string Get(string key, string default_val = null)
         {         
-            // The cast throws if the stored value is not a string.
-            return (string) Registry.GetValue(this.root_path, key, default_val);
+            // The cast throws if the stored value is not a string. A key that does not exist yet
+            // gives null, so the default is returned.
+            return (string) Registry.GetValue(this.root_path, key, default_val) ?? default_val;
         }
 
         public int Get(string key, int default_val = -1)
         {
             // The cast throws if the value exists but is not a DWORD, for example when it was
-            // written as a string.
-            return (int)Registry.GetValue(this.root_path, key, default_val);
+            // written as a string. A key that does not exist yet gives null, so the default is
+            // returned.
+            return (int)(Registry.GetValue(this.root_path, key, default_val) ?? default_val);
         }
     }
 

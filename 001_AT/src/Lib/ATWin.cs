@@ -145,8 +145,11 @@ namespace AT.Lib
         /// <returns>true if installed</returns>
         public static bool IsWindows10()
         {
-            RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
-            string product_name = (string)key.GetValue("ProductName");
+            string product_name;
+            using (RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion"))
+            {
+                product_name = (string)key.GetValue("ProductName");
+            }
 
             // This compares the registry ProductName prefix, so its result depends on that
             // string's exact wording, and it throws if the key or the value is absent.

@@ -50,13 +50,15 @@ namespace AT.Lib.Net
         public int DecConnectionCount()
         {
             latest_access = DateTime.Now;
-            // The counter does not go below zero. The check and the decrement are separate steps,
-            // so concurrent calls can still pass it.
-            if (conn_count <= 0)
+            // The counter does not go below zero: a decrement that passes it is undone, so
+            // concurrent calls cannot leave it negative.
+            int count = Interlocked.Decrement(ref conn_count);
+            if (count < 0)
             {
+                Interlocked.Increment(ref conn_count);
                 return 0;
             }
-            return Interlocked.Decrement(ref conn_count);
+            return count;
         }
 
         public bool Visible

@@ -18,9 +18,9 @@ namespace AT.Lib.Net
         {
             // Index 0 means no adapter is selected, so no route is added. An IP already in the
             // list is never added twice.
-            if (net_index == 0 || ip == null) { return; }
             lock (list_locker)
             {
+                if (net_index == 0 || ip == null) { return; }
                 if (!list.ContainsKey(ip))
                 {
                     ATNetRouteItem item = new ATNetRouteItem(ip, gateway_ip, net_index);
@@ -35,17 +35,22 @@ namespace AT.Lib.Net
         /// </summary>
         public void SetNetwork(int index, string gateway = null)
         {
-            if (index == 0)
+            // Under the list's lock, so a Route on another thread adds through either the old
+            // adapter before the routes are removed or the new one after.
+            lock (list_locker)
             {
-                this.RemoveAll();
-            }
-            else
-            {
-                if (index != net_index)
+                if (index == 0)
+                {
                     this.RemoveAll();
+                }
+                else
+                {
+                    if (index != net_index)
+                        this.RemoveAll();
+                }
+                net_index = index;
+                gateway_ip = gateway;
             }
-            net_index = index;
-            gateway_ip = gateway;
         }
 
         public void Remove(string ip)

@@ -39,10 +39,9 @@ namespace AT.Lib.Net
         
         public static void AddPass(uint pid)
         {
-            // This check runs outside the lock, so two callers at once can both pass it.
-            if (rule_pass.ContainsKey(pid)) { return; }
             lock (locker)
             {
+                if (rule_pass.ContainsKey(pid)) { return; }
                 NF_RULE pass_rule = new NF_RULE()
                 {
                     filteringFlag = (uint)NF_FILTERING_FLAG.NF_ALLOW,
@@ -60,9 +59,9 @@ namespace AT.Lib.Net
         /// </summary>
         public static void DelPass(uint pid)
         {
-            if (!rule_pass.ContainsKey(pid)) { return; }
             lock (locker)
             {
+                if (!rule_pass.ContainsKey(pid)) { return; }
                 rule_pass.Remove(pid);
             }
         }
