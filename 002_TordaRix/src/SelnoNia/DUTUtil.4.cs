@@ -1589,10 +1589,10 @@ namespace SelnoNia
 			/// </summary>
 			/// <remarks>
 			/// the length of the character string must be 128 bytes >= <br></br>
-			/// char wepkey[4][128];
+			/// char wepkey[4][128]; key n starts at byte (n - 1) * 128
 			/// </remarks>
-			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
-			public string[] wepkey;						/// <remarks>[128] bytes</remarks>
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 4 * 128)]
+			public byte[] wepkey;						/// <remarks>[4][128] bytes</remarks>
 		}
 		#endregion
 
@@ -1691,10 +1691,10 @@ namespace SelnoNia
 			/// </summary>
 			/// <remarks>
 			/// the length of the character string must be 128 bytes >= <br></br>
-			/// char wepkey[4][128];
+			/// char wepkey[4][128]; key n starts at byte (n - 1) * 128
 			/// </remarks>
-			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 128)]
-			public string[] wepkey;						/// <remarks>[128] bytes</remarks>
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 4 * 128)]
+			public byte[] wepkey;						/// <remarks>[4][128] bytes</remarks>
 		}
 		#endregion
 

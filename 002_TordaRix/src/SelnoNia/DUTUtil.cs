@@ -114,9 +114,9 @@ namespace SelnoNia
         public event HTTPTrackEventHandler HTTPTrackEvent;
 
         /// <summary>
-        /// Called from native code on HTTP activity. Both text pointers are read as null-terminated
-        /// ANSI strings, and the copies are taken before returning, since the native buffers belong
-        /// to the library.
+        /// Called from native code on HTTP activity. The text is read as a null-terminated ANSI
+        /// string and the data as ANSI text of the given size, and the copies are taken before
+        /// returning, since the native buffers belong to the library.
         /// </summary>
         private void OnHTTPTrack(IntPtr handle, int info, IntPtr infotext, IntPtr data, uint size, IntPtr usrdata)
         {
@@ -124,7 +124,7 @@ namespace SelnoNia
             // handler costs only the native call.
             if (HTTPTrackEvent != null)
             {
-                HTTPTrackEvent(info, Marshal.PtrToStringAnsi(infotext), Marshal.PtrToStringAnsi(data), usrdata);
+                HTTPTrackEvent(info, Marshal.PtrToStringAnsi(infotext), Marshal.PtrToStringAnsi(data, (int)size), usrdata);
             }
         }
 
@@ -169,20 +169,20 @@ namespace SelnoNia
             firmwareUploadProgressCB = new FileTransferProgressCallback(OnFileTransferProgress);
         }
 
-        public static IntPtr inetNtoA(uint inaddr)
+        public static string inetNtoA(uint inaddr)
         {
             int length = 16;
             IntPtr ip = Marshal.AllocHGlobal(length);
             try
             {
                 RtlZeroMemory(ip, length);
-                ip = NativeMethods.DUTUtil_InetNtoA(inaddr, ip);
+                // The text is copied out before the buffer is freed.
+                return Marshal.PtrToStringAnsi(NativeMethods.DUTUtil_InetNtoA(inaddr, ip));
             }
             finally
             {
                 Marshal.FreeHGlobal(ip);
             }
-            return ip;
         }
 
         public static uint inetAtoN(string inaddr)
@@ -396,7 +396,7 @@ namespace SelnoNia
                     {
                         // Each entry sits at buffer + i * sizeof(SCANRESULT_INFO). For example,
                         // with a 100-byte struct, entry 3 starts 300 bytes in.
-                        IntPtr p = (IntPtr)((uint)((int)buffer) + (uint)i * Marshal.SizeOf(typeof(SCANRESULT_INFO)));
+                        IntPtr p = (IntPtr)((long)buffer + i * Marshal.SizeOf(typeof(SCANRESULT_INFO)));
                         retList[i] = (SCANRESULT_INFO)Marshal.PtrToStructure(p, typeof(SCANRESULT_INFO));
                         result.Add(retList[i]);
                     }

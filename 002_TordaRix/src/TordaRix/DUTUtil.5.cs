@@ -416,8 +416,8 @@ namespace TordaRix
             public byte[] bssid;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 68)]
             public string wpakey; /* WPA-PSK key */
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 128)]
-            public string[] wepkey;  /* array of 4 WEP key */
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4 * 128)]
+            public byte[] wepkey;  /* array of 4 WEP key, 128 bytes each */
         };
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
@@ -430,8 +430,8 @@ namespace TordaRix
             public string ssid;   /* Access-point name */
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 68)]
             public string wpakey; /* WPA-PSK key */
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
-            public string[] wepkey;  /* array of 4 WEP key */
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4 * 128)]
+            public byte[] wepkey;  /* array of 4 WEP key, 128 bytes each */
         };
 
         /// <summary>

@@ -131,14 +131,14 @@ namespace TordaRix
 
         /// <summary>
         /// This is the native trampoline for HTTP tracking. It turns the text and data pointers
-        /// into managed strings before raising the event. The data is read as ANSI text up to its
-        /// first NUL, so the size argument is not used and binary content is cut short.
+        /// into managed strings before raising the event. The data is read as ANSI text of the
+        /// given size.
         /// </summary>
         private void OnHTTPTrack(System.IntPtr handle, int info, System.IntPtr infotext, System.IntPtr data, uint size, System.IntPtr usrdata)
         {
             // Without subscribers the callback still fires but does nothing.
             if (HTTPTrackEvent != null)
-                HTTPTrackEvent(info, Marshal.PtrToStringAnsi(infotext), Marshal.PtrToStringAnsi(data), usrdata);
+                HTTPTrackEvent(info, Marshal.PtrToStringAnsi(infotext), Marshal.PtrToStringAnsi(data, (int)size), usrdata);
         }
 
         public event FileTransferProgressEventHandler FileTransferProgressEvent;
@@ -190,16 +190,16 @@ namespace TordaRix
         // OUTPUT The 32-bit number representation of the Internet address inaddr
         public static uint inetAtoN(string inaddr)
         {
-            // The char array carries no trailing NUL here, unlike the padded strings in
-            // hostAddress and authorization.
-            return DUTUtil.NativeMethods.DUTUtil_InetAtoN(inaddr.ToCharArray());
+            // A trailing NUL ends the text, as in the padded strings of hostAddress and
+            // authorization.
+            return DUTUtil.NativeMethods.DUTUtil_InetAtoN((inaddr + "\0").ToCharArray());
         }
 
         // INPUT <json> is the json text to check
         // OUTPUT 0: false, 1: true
         public static uint isJsonValid(string json)
         {
-            return DUTUtil.NativeMethods.DUTUtil_IsJsonValid(json.ToCharArray());
+            return DUTUtil.NativeMethods.DUTUtil_IsJsonValid((json + "\0").ToCharArray());
         }
 
         // INPUT <enable> 0: disable, 1: enable
@@ -470,7 +470,7 @@ namespace TordaRix
                     // 300.
                     for (int i = 0; i < needLen; i++)
                     {
-                        IntPtr pItem = (IntPtr)((int)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
+                        IntPtr pItem = (IntPtr)((long)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
                         pkt_info[i] = (DUT_PKT_GET_INFO)Marshal.PtrToStructure(pItem, typeof(DUT_PKT_GET_INFO));
                         // Entries are appended, so existing items in result are kept. The caller
                         // must clear the list to get only this run's replies.
@@ -511,7 +511,7 @@ namespace TordaRix
                 {
                     for (int i = 0; i < needLen; i++)
                     {
-                        IntPtr pItem = (IntPtr)((int)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
+                        IntPtr pItem = (IntPtr)((long)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
                         pkt_info[i] = (DUT_PKT_GET_INFO)Marshal.PtrToStructure(pItem, typeof(DUT_PKT_GET_INFO));
                         result.Add(pkt_info[i]);
                     }
@@ -546,7 +546,7 @@ namespace TordaRix
                 {
                     for (int i = 0; i < needLen; i++)
                     {
-                        IntPtr pItem = (IntPtr)((int)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
+                        IntPtr pItem = (IntPtr)((long)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
                         pkt_info[i] = (DUT_PKT_GET_INFO)Marshal.PtrToStructure(pItem, typeof(DUT_PKT_GET_INFO));
                         result.Add(pkt_info[i]);
                     }
@@ -584,7 +584,7 @@ namespace TordaRix
                 {
                     for (int i = 0; i < needLen; i++)
                     {
-                        IntPtr pItem = (IntPtr)((int)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
+                        IntPtr pItem = (IntPtr)((long)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
                         pkt_info[i] = (DUT_PKT_GET_INFO)Marshal.PtrToStructure(pItem, typeof(DUT_PKT_GET_INFO));
                         result.Add(pkt_info[i]);
                     }
@@ -623,7 +623,7 @@ namespace TordaRix
                 {
                     for (int i = 0; i < needLen; i++)
                     {
-                        IntPtr pItem = (IntPtr)((int)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
+                        IntPtr pItem = (IntPtr)((long)buffer + i * Marshal.SizeOf(typeof(DUT_PKT_GET_INFO)));
                         pkt_info[i] = (DUT_PKT_GET_INFO)Marshal.PtrToStructure(pItem, typeof(DUT_PKT_GET_INFO));
                         result.Add(pkt_info[i]);
                     }
@@ -657,7 +657,7 @@ namespace TordaRix
                 {
                     for (int i = 0; i < needLen; i++)
                     {
-                        IntPtr pItem = (IntPtr)((int)buffer + i * Marshal.SizeOf(typeof(SCANRESULT_INFO)));
+                        IntPtr pItem = (IntPtr)((long)buffer + i * Marshal.SizeOf(typeof(SCANRESULT_INFO)));
                         pkt_info[i] = (SCANRESULT_INFO)Marshal.PtrToStructure(pItem, typeof(SCANRESULT_INFO));
                         // Results are appended to whatever result already holds.
                         result.Add(pkt_info[i]);

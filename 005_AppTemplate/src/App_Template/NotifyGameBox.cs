@@ -96,10 +96,10 @@ namespace App_Template
         {
             try
             {
-                // Flag 0x0001 aborts the send to a hung window, and the 1000 ms timeout applies
-                // per window, so no window can stall the broadcast. The result is not read, so
-                // true only means no exception was thrown.
-                SendMessageTimeout(HWND_BROADCAST, message, dllName, 0, 0x0001, 1000, 0);
+                // Flag 0x0002 (SMTO_ABORTIFHUNG) aborts the send to a hung window, and the 1000 ms
+                // timeout applies per window, so no window can stall the broadcast. The result is
+                // not read, so true only means no exception was thrown.
+                SendMessageTimeout(HWND_BROADCAST, message, dllName, 0, 0x0002, 1000, 0);
             }
             catch (Exception)
             {
