@@ -98,8 +98,11 @@ namespace TordaRix
 
                 // Each call adds another dictionary; for duplicate keys WPF uses the last merged
                 // one, so the newest language wins.
-                var dict = XamlReader.Load(new FileStream(path, FileMode.Open)) as ResourceDictionary;
-                (Application.Current as App).Resources.MergedDictionaries.Add(dict);
+                using (var stream = new FileStream(path, FileMode.Open))
+                {
+                    var dict = XamlReader.Load(stream) as ResourceDictionary;
+                    (Application.Current as App).Resources.MergedDictionaries.Add(dict);
+                }
 
                 //Save default language
                 GFConfig.Lang = culture;

@@ -37,9 +37,9 @@ namespace TordaRix
 			// Missing hover or active images fall back down the chain: active to toggle, toggle to
 			// original, so all three can end up the same image.
 			this.img_toggle = img_toggle ?? img_source;
-			// This falls back to the parameter, not the field, so a null toggle and a null active
-			// leave img_active null and Active(true) clears the image.
-			this.img_active = img_active ?? img_toggle;
+			// This falls back to the field, so a null toggle and a null active end at the original
+			// image.
+			this.img_active = img_active ?? this.img_toggle;
 		}
 		public void SetText(TextBlock txt, System.Windows.Media.SolidColorBrush txt_toggle = null, System.Windows.Media.SolidColorBrush txt_active = null)
 		{
@@ -51,9 +51,9 @@ namespace TordaRix
 			// already be a SolidColorBrush or this cast throws.
 			txt_source = (System.Windows.Media.SolidColorBrush)txt.Foreground;
 			this.txt_toggle = txt_toggle ?? txt_source;
-			// As with images, this uses the parameter, so passing neither brush leaves txt_active
-			// null.
-			this.txt_active = txt_active ?? txt_toggle;
+			// As with images, this falls back to the field, so passing neither brush ends at the
+			// resting colour.
+			this.txt_active = txt_active ?? this.txt_toggle;
 		}
 		// callback functions
 		void Handler_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

@@ -94,12 +94,14 @@ namespace TordaRix
             timer_tick_counter += 1;
 
             // A value of 2 requests the compact window and 1 the full window. It is reset to 0
-            // below so each signal is acted on once.
-            if (signal_openwin == 2)
+            // below so each signal is acted on once; a signal set meanwhile is kept for the next
+            // tick.
+            int signal = signal_openwin;
+            if (signal == 2)
             {
                 this.WinResize_MouseLeftButtonUp(null, null);
             }
-            else if (signal_openwin == 1)
+            else if (signal == 1)
             {
                 if (app.small_win != null)
                 {
@@ -109,7 +111,7 @@ namespace TordaRix
                     ((App)Application.Current).ShowMainWindow();
             }
 
-            signal_openwin = 0;
+            System.Threading.Interlocked.CompareExchange(ref signal_openwin, 0, signal);
 
             // handle new process
             if (ATNetEvents.GetNewProcessCount() > 0)

@@ -423,12 +423,13 @@ namespace TordaRix
         {
             group_items.Sort((pair1, pair2) =>
             {
-                if (((App)Application.Current).net.events.groups[(int)pair1.Key].speed_enabled == false)
+                // Groups with speed limiting come first; priority orders groups alike in that.
+                if (((App)Application.Current).net.events.groups[(int)pair1.Key].speed_enabled == ((App)Application.Current).net.events.groups[(int)pair2.Key].speed_enabled)
                 {
                     return ((App)Application.Current).net.events.groups[(int)pair1.Key].priority.CompareTo(((App)Application.Current).net.events.groups[(int)pair2.Key].priority);
                 }
 
-                return -1;
+                return ((App)Application.Current).net.events.groups[(int)pair1.Key].speed_enabled ? -1 : 1;
             });
             AppGroups.Items.Clear();
             foreach (var item in group_items)
@@ -504,12 +505,12 @@ namespace TordaRix
                         group_items.Sort((pair1, pair2) =>
                         {
                             // Groups with speed_enabled are placed after the others (before them
-                            // when reversed). Priority only orders the remaining groups.
-                            if (((App)Application.Current).net.events.groups[(int)pair1.Key].speed_enabled)
+                            // when reversed). Priority orders the groups within each part.
+                            if (((App)Application.Current).net.events.groups[(int)pair1.Key].speed_enabled && !((App)Application.Current).net.events.groups[(int)pair2.Key].speed_enabled)
                             {
                                 return this.sort_order * 1;
                             }
-                            else if (((App)Application.Current).net.events.groups[(int)pair2.Key].speed_enabled)
+                            else if (((App)Application.Current).net.events.groups[(int)pair2.Key].speed_enabled && !((App)Application.Current).net.events.groups[(int)pair1.Key].speed_enabled)
                             {
                                 return this.sort_order * -1;
                             }

@@ -99,6 +99,10 @@ namespace Tests
             Assert.Equal(Enumerable.Range(1, 11).Select(c => c.ToString()), spec.spec.get_wl_channel_list_2g.chan_20m.chanlist.Cast<string>());
             var bw80 = spec.spec.get_wl_channel_list_5g.chan_80m;
             Assert.Equal("44/80", bw80.chanspec[bw80.chanlist.IndexOf("44")] as string);
+
+            // The window shows a failed switch by its code's text
+            var failed = Dut<BriveriaRouterResult>("setChannel 127.0.0.9 admin admin 1 44/80");
+            Assert.Equal("Failed to connect() to host or proxy. ( Error Code: -9 )", GetDescription((DUT_RESULT)failed.Result));
         }
 
         [Fact]

@@ -27,25 +27,25 @@ namespace DUTUtil
             [Description("Invalid DUT Handle.")]                                 DUT_RESULT_INVALID_HANDLE                     = -2,
             [Description("Invalid parameter value.")]                            DUT_RESULT_INVALID_VALUE                      = -3,
             [Description(" Unable to parse the contents of the response.")]      DUT_RESULT_UNABLE_PARSE_CONTENT                = -4,  
-            [Description(" Login DUT failed.")]                                  DUT_RESULT_CURL_FAILED_INIT                   = -5,
-            [Description("Login DUT execption.")]                                DUT_RESULT_URL_MALFORMAT                      = -6,
-            [Description("Nothing was returned from the server.")]               DUT_RESULT_COULDNT_RESOLVE_PROXY              = -7,
-            [Description("The remote server denied client to login.")]           DUT_RESULT_COULDNT_RESOLVE_HOST               = -8,
-            [Description("This is an odd error that mainly occurs due to internal confusion.")] 
-                                                                                 DUT_RESULT_COULDNT_CONNECT                    = -9, 
-            [Description("HTTP operation timeout.")]                             DUT_RESULT_REMOTE_ACCESS_DENIED               = -10,
-            [Description("A problem occurred somewhere in the SSL/TLS handshake.")]  
+            [Description("Very early initialization code failed.")]              DUT_RESULT_CURL_FAILED_INIT                   = -5,
+            [Description("The URL was not properly formatted.")]                 DUT_RESULT_URL_MALFORMAT                      = -6,
+            [Description("Couldn't resolve proxy.")]                             DUT_RESULT_COULDNT_RESOLVE_PROXY              = -7,
+            [Description("Couldn't resolve host.")]                              DUT_RESULT_COULDNT_RESOLVE_HOST               = -8,
+            [Description("Failed to connect() to host or proxy.")]               DUT_RESULT_COULDNT_CONNECT                    = -9, 
+            [Description("We were denied access to the resource given in the URL.")]
+                                                                                 DUT_RESULT_REMOTE_ACCESS_DENIED               = -10,
+            [Description("The HTTP server returns an error code that is >= 400.")]
                                                                                  DUT_RESULT_HTTP_RETURNED_ERROR                = -11,
             [Description("A memory allocation request failed.")]                 DUT_RESULT_CURLE_OUT_OF_MEMORY                = -12,
-            [Description("The HTTP server returns an error code that is >= 400.")]
-                                                                                 DUT_RESULT_OPERATION_TIMEDOUT                 = -13,
-            [Description("We were denied access to the resource given in the URL.")]
+            [Description("HTTP operation timeout.")]                             DUT_RESULT_OPERATION_TIMEDOUT                 = -13,
+            [Description("This is an odd error that mainly occurs due to internal confusion.")] 
                                                                                  DUT_RESULT_HTTP_POST_ERROR                    = -14,
-            [Description("Failed to connect() to host or proxy.")]               DUT_RESULT_SSL_CONNECT_ERROR                  = -15,
-            [Description("Couldn't resolve host.")]                              DUT_RESULT_LOGIN_DENIED                       = -16,
-            [Description("Couldn't resolve proxy.")]                             DUT_RESULT_CURL_GOT_NOTHING                   = -17,
-            [Description("The URL was not properly formatted.")]                 DUT_RESULT_LOGIN_DUT_FAIL                     = -18,
-            [Description("Very early initialization code failed.")]              DUT_RESULT_LOGIN_DUT_EXECPTION                = -19,
+            [Description("A problem occurred somewhere in the SSL/TLS handshake.")]  
+                                                                                 DUT_RESULT_SSL_CONNECT_ERROR                  = -15,
+            [Description("The remote server denied client to login.")]           DUT_RESULT_LOGIN_DENIED                       = -16,
+            [Description("Nothing was returned from the server.")]               DUT_RESULT_CURL_GOT_NOTHING                   = -17,
+            [Description(" Login DUT failed.")]                                  DUT_RESULT_LOGIN_DUT_FAIL                     = -18,
+            [Description("Login DUT execption.")]                                DUT_RESULT_LOGIN_DUT_EXECPTION                = -19,
             [Description("Socket create error.")]                                DUT_RESULT_SOCKET_CREATE_ERROR                = -20,
             [Description("Socket bind error.")]                                  DUT_RESULT_SOCKET_BIND_ERROR                  = -21,
             [Description("Socket set option error.")]                            DUT_RESULT_SOCKET_SETOPT_ERROR                = -22,

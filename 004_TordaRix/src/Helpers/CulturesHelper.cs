@@ -7,13 +7,13 @@ namespace TordaRix.Helpers
 {
     public class CulturesHelper : GameTurbo.Helpers.GHelper<CulturesHelper>
     {
-        private CulturesHelper culture_helper;
+        private TordaRix.CulturesHelper culture_helper;
         /// <summary>
         /// Private constructor: instances cannot be created from outside this class.
         /// </summary>
         private CulturesHelper()
         {
-            culture_helper = new CulturesHelper();
+            culture_helper = new TordaRix.CulturesHelper();
         }
     }
 }

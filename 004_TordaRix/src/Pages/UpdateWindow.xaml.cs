@@ -24,6 +24,7 @@ namespace TordaRix.Pages
         private string temp_dir = ATWin.TempDir;
         private string dest_zip = ATWin.TempDir + "~installer.zip";
         private string unzip_dir = ATWin.TempDir + "~installer\\";
+        private Exception download_error;
 
         public UpdateWindow()
         {
@@ -55,6 +56,11 @@ namespace TordaRix.Pages
                 this.DownloadFile(uri, dest_zip);
                 try
                 {
+                    // A failed or broken-off download is not unpacked.
+                    if (download_error != null)
+                    {
+                        throw download_error;
+                    }
                     this.Dispatcher.Invoke(() =>
                     {
                         pb_download.Value = 0;
@@ -93,7 +99,8 @@ namespace TordaRix.Pages
 
                     if (System.IO.File.Exists(unzip_dir + "TordaRixV.bat"))
                     {
-                        ATProcess.Execute(string.Format("{0}{1}", unzip_dir, update_info[2]), update_info[3]);
+                        // The program is taken by its file name alone, so it is one unpacked here.
+                        ATProcess.Execute(string.Format("{0}{1}", unzip_dir, System.IO.Path.GetFileName(update_info[2])), update_info[3]);
                         this.Dispatcher.Invoke(() =>
                         {
                             Application.Current.Shutdown();
@@ -108,7 +115,15 @@ namespace TordaRix.Pages
                         });
                     }
                 }
-                catch { }
+                catch
+                {
+                    // The failure is shown, and the button allows another try.
+                    this.Dispatcher.Invoke(() =>
+                    {
+                        btnUpdate.IsEnabled = true;
+                        tb_info.Text = "Error to install!";
+                    });
+                }
 
             });
         }
@@ -206,6 +221,7 @@ namespace TordaRix.Pages
         }
         public void HandleDownloadCompleteAsync(object sender, AsyncCompletedEventArgs e)
         {
+            download_error = e.Error;
             lock (e.UserState)
             {
                 Monitor.Pulse(e.UserState);

@@ -64,9 +64,10 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 			BriveriaRouterDiscover router_discover = TordaRix.Helpers.BriveriaRouter.Discover();
 
 			// The old list is kept so a router seen before keeps its object, with its credentials
-			// and connection state. Fresh scan data is copied onto that object.
+			// and connection state. Fresh scan data is copied onto that object. The new list is
+			// filled apart and then published, so Page_Loaded never walks a list being filled.
 			List<BriveriaRouterInfo> cache_routers = Routers;
-			Routers = new List<BriveriaRouterInfo>();
+			List<BriveriaRouterInfo> routers = new List<BriveriaRouterInfo>();
 
 			for(int i = 0; i < router_discover.DUT_PKT_GET_INFO.Count; ++i) {
 				TordaRix.Helpers.BriveriaRouterInfo router_info = router_discover.DUT_PKT_GET_INFO[i];
@@ -77,7 +78,7 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 					// repeated ip in one scan adds the same object twice.
 					if (router.ip == router_info.ip) {
 						router_info.CopyTo(router);
-						Routers.Add(router);
+						routers.Add(router);
 						has_exist = true;
 						break;
 					}
@@ -85,9 +86,10 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 				if (!has_exist) {
 					BriveriaRouterInfo router = new BriveriaRouterInfo();
 					router_info.CopyTo(router);
-					Routers.Add(router);
+					routers.Add(router);
 				}
 			}
+			Routers = routers;
 		}
 
 		/// <summary>

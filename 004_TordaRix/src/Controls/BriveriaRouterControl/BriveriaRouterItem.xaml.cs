@@ -66,8 +66,9 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 
 		private void login_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
 			Image image = (sender as Image);
-			// The _un icon means an empty account or password box, so the click does nothing.
-			if (image == null || image.Source == img_login_un) {
+			// The _un icon means an empty account or password box, so the click does nothing; so
+			// does one while a login is still running.
+			if (image == null || image.Source == img_login_un || (login_worker != null && login_worker.IsBusy)) {
 				return;
 			}
 			// Typed values go to _Account and _Password. Connect copies them to Account and
@@ -84,7 +85,12 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 				args.Result = args.Argument;
 			};
 			login_worker.RunWorkerCompleted += (object asyncSender, RunWorkerCompletedEventArgs args) => {
-				BriveriaRouterInfo info = args.Result as BriveriaRouterInfo;
+				// Connect's own message box cannot open on the worker thread, so a login that threw
+				// is reported here; Result would rethrow, so the control's info is used.
+				if (args.Error != null) {
+					new MsgBoxWindow("Failed to login!").ShowDialog();
+				}
+				BriveriaRouterInfo info = (args.Error == null ? args.Result : this.RouterInfo) as BriveriaRouterInfo;
 				// Result is the same info object that was passed in as the argument.
 				if (info == null) {
 					return;
@@ -270,8 +276,11 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 
 		protected override void OnRender(DrawingContext drawingContext) {
 			base.OnRender(drawingContext);
-			// Repeated on every render, which puts the stored password back into the box.
-			this.password.Password = this.RouterInfo.Password;
+			// Repeated on every render: an empty box gets the stored password back, and one being
+			// typed in keeps what was typed.
+			if (this.password.Password.Length <= 0) {
+				this.password.Password = this.RouterInfo.Password;
+			}
 		}
 
 		private void RefreshIcons() {

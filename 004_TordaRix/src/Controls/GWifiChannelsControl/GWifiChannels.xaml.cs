@@ -78,7 +78,8 @@ namespace TordaRix.Controls.GWifiChannelsControl
             try
             {
                 var current_wifi_channel = GetWifiAPList();
-                if (current_wifi_channel == null || (current_wifi_channel.current == null && current_wifi_channel.all == null))
+                // The chart is drawn from the list of all networks, so without it nothing is done.
+                if (current_wifi_channel == null || current_wifi_channel.all == null)
                     return;
 
 
@@ -360,9 +361,11 @@ namespace TordaRix.Controls.GWifiChannelsControl
                 conn_signal.Foreground = conn_signal_info.Foreground = Brushes.Red;
             }
 
-            // The count includes this connection itself, so 1 means it is alone. The "#" in the
-            // template is replaced by the count.
-            var count = ChannelCounts[first_cc.Channel];
+            // The count includes this connection itself, so 1 means it is alone; a channel missing
+            // from the counts is taken as alone. The "#" in the template is replaced by the count.
+            int count;
+            if (!ChannelCounts.TryGetValue(first_cc.Channel, out count))
+                count = 1;
             if(count == 1)
             {
                 conn_channel_info.Text = "";
@@ -379,6 +382,10 @@ namespace TordaRix.Controls.GWifiChannelsControl
             else if (count > 2)
             {
                 conn_channel.Foreground = conn_channel_info.Foreground = Brushes.Red;
+            }
+            else
+            {
+                conn_channel.Foreground = conn_channel_info.Foreground = Brushes.White;
             }
 
            OnCurrentConnectionUpdated(EventArgs.Empty);

@@ -296,6 +296,13 @@ namespace TordaRix.Pages.NetworkMonitor
         {
             StopSpinner();
 
+            // A step that threw is the failure shown, not the code left from before it.
+            if (e.Error != null)
+            {
+                ShowMessage(e.Error.Message, GMessageBoxIcon.Error);
+                return;
+            }
+
             if (NotSupportError)
             {
                 NotSupportRouter();
