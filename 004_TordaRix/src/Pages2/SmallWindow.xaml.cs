@@ -36,11 +36,15 @@ namespace TordaRix.Pages2
         public void WinResize_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             (Application.Current as App).small_win = null;
+            this.Close();
+            (Application.Current as App).ShowMainWindow();
+        }
+        protected override void OnClosed(EventArgs e)
+        {
             // The pages are static: the frame lets go of the one it shows, so the next small
             // window can host it.
             fContent.Content = null;
-            this.Close();
-            (Application.Current as App).ShowMainWindow();
+            base.OnClosed(e);
         }
         private void tab_MouseEnter(object sender, MouseEventArgs e)
         {
