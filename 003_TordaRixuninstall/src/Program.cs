@@ -18,8 +18,7 @@ namespace TordaRix_uninstall
                 UnInstaller.StartInfo.FileName = "msiexec.exe";
                 // Quotes are stripped so the value stays one quoted argument, and a missing value
                 // becomes an empty string.
-                string Msg1 = @"/quiet  /norestart /uninstall " + '"' + (ProductGuid ?? "").Replace("\"", "") + '"';
-                UnInstaller.StartInfo.Arguments = Msg1;
+                UnInstaller.StartInfo.Arguments = @"/quiet  /norestart /uninstall " + '"' + (ProductGuid ?? "").Replace("\"", "") + '"';
                 UnInstaller.StartInfo.UseShellExecute = false;
                 try
                 {
