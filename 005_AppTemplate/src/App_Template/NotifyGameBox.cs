@@ -34,7 +34,7 @@ namespace App_Template
         uint lParam,
         uint fuFlags,
         uint uTimeout,
-        uint lpdwResultult);
+        uint lpdwResult);
 
         /// <summary>
         /// This returns false only if an exception escapes Notify, which already catches its own,
