@@ -71,7 +71,7 @@ namespace AT.Lib.Net
         public ATNetQoS()
         {
             timer = new System.Timers.Timer();
-            timer.Interval = 1000;
+            timer.Interval = INTERVAL;
             timer.Elapsed += TimerElapsedCallback;
             timer.Start(); // Item POINTER would be increased in this event.
         }
@@ -140,7 +140,7 @@ namespace AT.Lib.Net
         {
             // At pointer 0 this reads slot 0, the current second, because there is no earlier
             // second yet.
-            return GetByte((ulong)(pointer > 0 ? pointer - 1 : 0) % ATNetStatistics.SECONDS, direction);
+            return GetByte((pointer > 0 ? pointer - 1 : 0) % ATNetStatistics.SECONDS, direction);
         }
 
         public void Print()
