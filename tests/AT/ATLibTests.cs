@@ -85,7 +85,7 @@ namespace Tests
 
             var queue = new ATQueue<string>();
             queue.Enqueue("a"); queue.Enqueue("b");
-            Assert.Equal(("a", "a", 1), (queue.Peak(), queue.Dequeue(), queue.Count));
+            Assert.Equal(("a", "a", 1), (queue.Peek(), queue.Dequeue(), queue.Count));
             queue.Clear();
             Assert.Throws<InvalidOperationException>(() => queue.Dequeue());
 

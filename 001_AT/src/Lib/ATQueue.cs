@@ -5,14 +5,14 @@ namespace AT.Lib
 {
     public class ATQueue<T>
     {
-        Queue<T> list = new Queue<T>();
+        Queue<T> queue = new Queue<T>();
         private Object locker = new Object();
 
         public void Enqueue(T item)
         {
             lock (locker)
             {
-                list.Enqueue(item);
+                queue.Enqueue(item);
             }
         }
 
@@ -24,7 +24,7 @@ namespace AT.Lib
         {
             lock (locker)
             {
-                return list.Dequeue();
+                return queue.Dequeue();
             }
         }
 
@@ -32,17 +32,17 @@ namespace AT.Lib
         {
             lock (locker)
             {
-                list.Clear();
+                queue.Clear();
             }
         }
 
-        public T Peak()
+        public T Peek()
         {
             lock (locker)
             {
                 // This returns the head without removing it, and it throws on an empty queue like
                 // Dequeue does.
-                return list.Peek();
+                return queue.Peek();
             }
         }
 
@@ -52,7 +52,7 @@ namespace AT.Lib
             {
                 lock (locker)
                 {
-                    return list.Count;
+                    return queue.Count;
                 }
             }
         }
@@ -65,7 +65,7 @@ namespace AT.Lib
         {
             get
             {
-                return list;
+                return queue;
             }
         }
     }
