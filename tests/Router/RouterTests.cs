@@ -12,7 +12,7 @@ using static DUTUtil.DUTResultMsg;
 namespace Tests
 {
     // What TordaRix.exe's router helpers read: the JSON of out/DUTUtil.exe, deserialized as
-    // Helpers/BriveriaRouter.2.cs does it, and the Wi-Fi list GWiFi gets from ScanWifi.exe, which
+    // Helpers/BriveriaRouter.cs does it, and the Wi-Fi list GWiFi gets from ScanWifi.exe, which
     // it runs from the folder of AT.dll (ATWin.ExeDir).
     public class RouterTests
     {
