@@ -293,7 +293,7 @@ namespace TordaRix
             // On a desktop chassis the close behaviour follows the user's choice. CloseMode 1
             // hides the window, 2 shuts the app down, and any other value does nothing. Other
             // chassis types always hide the window.
-            if (BRIVERIA.GetChessisType() == HOST_PLATFORM.MOTHERBOARD)
+            if (BRIVERIA.GetChassisType() == HOST_PLATFORM.MOTHERBOARD)
             {
                 if (!GFConfig.CloseWindowSuppression)
                 {

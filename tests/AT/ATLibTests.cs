@@ -170,7 +170,7 @@ namespace Tests
             // Mono has no WMI: no maker, no product, chassis unknown -> treated as a notebook
             Assert.Equal(("", "", null), (ATBios.Manufacturer, ATBios.Product, ATBios.ChassisTypes));
             Assert.False(BRIVERIA.IsBRIVERIA());
-            Assert.Equal(HOST_PLATFORM.NOTEBOOK, BRIVERIA.GetChessisType());
+            Assert.Equal(HOST_PLATFORM.NOTEBOOK, BRIVERIA.GetChassisType());
         }
     }
 }

@@ -48,7 +48,7 @@ namespace AT.TordaRix
         /// Get the product architecture of BRIVERIA PC.
         /// </summary>
         /// <returns>Platform type (MB, NB, .., etc)</returns>
-        public static HOST_PLATFORM GetChessisType()
+        public static HOST_PLATFORM GetChassisType()
         {
             // Refer to footnote of the definition in MSBT
             // https://msdn.microsoft.com/en-us/library/hh449473.aspx
