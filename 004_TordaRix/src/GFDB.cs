@@ -31,8 +31,8 @@ namespace TordaRix
         /// </summary>
         Dictionary<string, object> default_policy = new Dictionary<string, object>()
         {
-            { "rule", 2L },
-            { "priority", 3L },
+            { "rule", (long)AT_NET_RULE_TYPE.LIMIT },
+            { "priority", (long)AT_NET_PRIORITY_TYPE.MEDIUM },
             { "upload", 1024L * 1024 },
             { "download", 1024L * 1024 * 2 },
             { "block", 0 },
@@ -68,13 +68,13 @@ namespace TordaRix
                 return null;
             }
 
-            tables.Add("conf", (List<Dictionary<string, dynamic>>)Select("conf"));
-            tables.Add("modes", (List<Dictionary<string, dynamic>>)Select("modes"));
-            tables.Add("groups", (List<Dictionary<string, dynamic>>)Select("groups"));
-            tables.Add("policy", (List<Dictionary<string, dynamic>>)Select("policy"));
-            tables.Add("exes", (List<Dictionary<string, dynamic>>)Select("exes"));
-            tables.Add("corps", (List<Dictionary<string, dynamic>>)Select("corps"));
-            tables.Add("ips", (List<Dictionary<string, dynamic>>)Select("ips"));
+            tables.Add("conf", Select("conf"));
+            tables.Add("modes", Select("modes"));
+            tables.Add("groups", Select("groups"));
+            tables.Add("policy", Select("policy"));
+            tables.Add("exes", Select("exes"));
+            tables.Add("corps", Select("corps"));
+            tables.Add("ips", Select("ips"));
 
             Close();
 
@@ -201,13 +201,11 @@ namespace TordaRix
             // stored.
             string hash_name = ATUtil.GetFileNameHash(ATUtil.NormalizeFileName(file_name));
 
-            var data = new Dictionary<string, dynamic>();
+            var exe = new Dictionary<string, dynamic>();
 
-            data.Add("group_id", group["group_id"]);
-            data.Add("status", 1);
-            data.Add("name", hash_name);
-
-            var exe = data;
+            exe.Add("group_id", group["group_id"]);
+            exe.Add("status", 1);
+            exe.Add("name", hash_name);
 
             // The return value of InsertData is ignored, so the caller gets the new row even if it
             // was not saved or cached.
