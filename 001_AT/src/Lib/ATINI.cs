@@ -43,9 +43,8 @@ namespace AT.Lib
 
         public void Set(string section, string key, object value)
         {
-            // The dynamic dispatch calls the runtime type's ToString and needs Microsoft.CSharp,
-            // and a null value throws at run time.
-            _Set(ini_file, section, key, ((dynamic)value).ToString());
+            // A null value throws.
+            _Set(ini_file, section, key, value.ToString());
         }
 
         public string Get(string section, string key, string default_val = null)
