@@ -50,7 +50,7 @@ namespace TordaRix.ASUSDUTUtil
             }
             // This runs after every command, including an unknown command word, which otherwise
             // prints nothing.
-            List<string> gws = GetGateways();
+            GetGateways();
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace TordaRix.ASUSDUTUtil
 
         /// <summary>
         /// Any exception during setup or sign-in becomes COULDNT_CONNECT, so the caller only ever
-        /// sees a result code. The router is always reached on port 80 with a 10 timeout.
+        /// sees a result code. The router is always reached on port 80 with a 10-second timeout.
         /// </summary>
         static SelnoNia.DUTUtil.DUT_RESULT Connect(string ip, string account, string password)
         {
@@ -102,7 +102,7 @@ namespace TordaRix.ASUSDUTUtil
                 // most recent Connect.
                 dut = null;
                 dut = new SelnoNia.DUTUtil();
-                dut.hostAddress(ip.Trim(), 80, 0);
+                dut.hostAddress(ip.Trim(), 80, SelnoNia.DUTUtil.PROTOCOL_TYPE_HTTP);
                 dut.connectTimeout(10);
                 result = (SelnoNia.DUTUtil.DUT_RESULT)dut.authorization(account, password);
             }
@@ -123,25 +123,25 @@ namespace TordaRix.ASUSDUTUtil
             if (args.Length < 4)
             {
                 //參數不足
-                jdata.Add("Result", -3);
-                goto L0;
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
+                goto NotDone;
             }
 
             result = Connect(args[1], args[2], args[3]);
             jdata.Add("Result", (int)result);
-            if ((int)result != (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result != SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {                
-                goto L0;
+                goto NotDone;
             }
 
             uint QoSEnable = 0;
             uint QoSType = 0;
 
             result = (SelnoNia.DUTUtil.DUT_RESULT)dut.RT_getQoS(ref QoSEnable, ref QoSType);
-            if ((int)result == (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result == SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 // Only 1 counts as enabled. Any other value is reported as false.
-                jdata.Add("QoSEnable", (QoSEnable == 1 ? true : false));
+                jdata.Add("QoSEnable", QoSEnable == 1);
                 jdata.Add("QoSType", QoSType);
             } else {
                 jdata.Add("QoSEnable", false);
@@ -152,7 +152,7 @@ namespace TordaRix.ASUSDUTUtil
             uint adaptive_type = 0, adaptive_upload = 0, adaptive_download = 0;
             string adaptive_customize = null;
             result = (SelnoNia.DUTUtil.DUT_RESULT)dut.RT_getQoSAdaptive(ref adaptive_type, ref adaptive_upload, ref adaptive_download, ref adaptive_customize);
-            if ((int)result == (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result == SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 JObject jAdaptive = new JObject();
                 jAdaptive.Add("Type", adaptive_type);
@@ -182,7 +182,7 @@ namespace TordaRix.ASUSDUTUtil
             // Reuses the adaptive upload and download variables. The adaptive values were already
             // copied into jAdaptive, so overwriting them here is harmless.
             result = (SelnoNia.DUTUtil.DUT_RESULT)dut.RT_getQoSTraditional(ref adaptive_upload, ref adaptive_download);
-            if ((int)result == (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result == SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 JObject jTraditional = new JObject();
                 jTraditional.Add("Upload", adaptive_upload);
@@ -201,7 +201,7 @@ namespace TordaRix.ASUSDUTUtil
 
             string bandwidth_limiter = null;
             result = (SelnoNia.DUTUtil.DUT_RESULT)dut.RT_getQoSBandwidthLimiter(ref bandwidth_limiter);
-            if ((int)result == (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result == SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 jdata.Add("BandwidthLimiter", bandwidth_limiter);
             } else
@@ -211,7 +211,7 @@ namespace TordaRix.ASUSDUTUtil
 
 
 // Every exit path comes through here, so exactly one JSON line is printed per call.
-L0:
+NotDone:
             Logout();
             if (jdata.ContainsKey("Result"))
             {
@@ -240,12 +240,12 @@ L0:
             if (args.Length < 8)
             {
                 //參數不足
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                 goto NotDone;
             }
 
             result = Connect(args[1], args[2], args[3]);
-            if ((int)result != (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result != SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 jdata.Add("Result", (int)result);
                 goto NotDone;
@@ -254,7 +254,7 @@ L0:
             uint QoSEnable = 0;
             uint QoSType = 0;
             result = (SelnoNia.DUTUtil.DUT_RESULT)dut.RT_getQoS(ref QoSEnable, ref QoSType);
-            if ((int)result != (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result != SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 jdata.Add("Result", (int)result);
                 goto NotDone;
@@ -262,9 +262,9 @@ L0:
 
             // Switches QoS on with type 1 unless it is already on with type 1. This avoids a
             // needless write when nothing would change.
-            if ((QoSEnable == 0) || (QoSEnable == 1 && QoSType != 1))
+            if ((QoSEnable == 0) || (QoSEnable == 1 && QoSType != (uint)SelnoNia.DUTUtil.QOS_TYPE.ADAPTIVE))
             {
-                result = (SelnoNia.DUTUtil.DUT_RESULT)dut.RT_setQoS(1, 1);
+                result = (SelnoNia.DUTUtil.DUT_RESULT)dut.RT_setQoS(1, (uint)SelnoNia.DUTUtil.QOS_TYPE.ADAPTIVE);
                 if (result != SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
                 {
                     jdata.Add("Result", (int)result);
@@ -279,21 +279,21 @@ L0:
             // in place.
             if (!uint.TryParse(args[4], out adaptive_type))
             {
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                 goto NotDone;
             }
 
             uint adaptive_upload = 0;
             if (!uint.TryParse(args[5], out adaptive_upload))
             {
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                 goto NotDone;
             }
 
             uint adaptive_download = 0;
             if (!uint.TryParse(args[6], out adaptive_download))
             {
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                 goto NotDone;
             }
 
@@ -337,12 +337,12 @@ NotDone:
             if (args.Length < 4)
             {
                 //參數不足
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                 goto NotDone;
             }
 
             result = Connect(args[1], args[2], args[3]);
-            if ((int)result != (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result != SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 jdata.Add("Result", (int)result);
                 goto NotDone;
@@ -351,7 +351,7 @@ NotDone:
             uint QoSEnable = 0;
             uint QoSType = 0;
             result = (SelnoNia.DUTUtil.DUT_RESULT)dut.RT_getQoS(ref QoSEnable, ref QoSType);
-            if ((int)result != (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result != SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 jdata.Add("Result", (int)result);
                 goto NotDone;
@@ -361,7 +361,7 @@ NotDone:
             // and no restart.
             if (QoSEnable != 1)
             {
-                jdata.Add("Result", 0);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS);
                 goto NotDone;
             }
 
@@ -457,7 +457,7 @@ NotDone:
                 // covers routers that did not answer it.
                 if (jItemIp.Contains(gw)) { continue; }
                 SelnoNia.DUTUtil.APP_GET_INFO app_get_info = new SelnoNia.DUTUtil.APP_GET_INFO();
-                if (SelnoNia.DUTUtil.RT_getInfo(gw, 80, 0, 15, ref app_get_info) == 0)
+                if (SelnoNia.DUTUtil.RT_getInfo(gw, 80, SelnoNia.DUTUtil.PROTOCOL_TYPE_HTTP, 15, ref app_get_info) == 0)
                 {
                     JObject jItem = new JObject();
                     var ipbytes = app_get_info.DutPktGetInfo.ip;
@@ -490,12 +490,12 @@ NotDone:
             if (args.Length < 4)
             {
                 //參數不足
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                 goto NotDone;
             }
 
             result = Connect(args[1], args[2], args[3]);
-            if ((int)result == (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result == SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
 
                 try
@@ -586,12 +586,12 @@ NotDone:
             if (args.Length < 6)
             {
                 //參數不足
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                 goto NotDone;
             }
 
             result = Connect(args[1], args[2], args[3]);
-            if ((int)result != (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result != SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 jdata.Add("Result", (int)result);
                 goto NotDone;
@@ -602,7 +602,7 @@ NotDone:
             // Parsed after sign-in, so a non-numeric type still signs in before returning -3.
             if (!uint.TryParse(args[4], out ch_type))
             {
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                 goto NotDone;
             }
 
@@ -632,18 +632,18 @@ NotDone:
         static void startSingleService(string[] args)
         {
             // The service type is fixed. Command arguments beyond the password are not read.
-            ulong type = 1;
+            ulong type = SelnoNia.DUTUtil.START_SERVICE_WIRELESS;
 
 
             if (args.Length < 4)
             {
                 //參數不足
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                 goto NotDone;
             }
 
             result = Connect(args[1], args[2], args[3]);
-            if ((int)result != (int)SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
+            if (result != SelnoNia.DUTUtil.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 jdata.Add("Result", (int)result);
                 goto NotDone;
