@@ -68,7 +68,7 @@ namespace TordaRix
             {
                 var mode_type = (AT_NET_MODE_TYPE)mode["enum_id"];
                 modes[mode_type] = new ATNetMode();
-                LoadModeRule(mode_file_id: (long)mode["mode_id"], mode: modes[mode_type]);
+                LoadModeRule(mode_id: (long)mode["mode_id"], mode: modes[mode_type]);
             }
 
             net = new ATNetCore();
@@ -127,12 +127,12 @@ namespace TordaRix
         /// <summary>
         /// Reads a mode's policies from the database into the mode.
         /// </summary>
-        public void LoadModeRule(long mode_file_id, ATNetMode mode)
+        public void LoadModeRule(long mode_id, ATNetMode mode)
         {
             foreach (var group in db.Tables["groups"])
             {
                 var group_type = (AT_NET_GROUP_TYPE)group["enum_id"];
-                var policy = db.GetPolicy(mode_file_id, (long)group["group_id"]);
+                var policy = db.GetPolicy(mode_id, (long)group["group_id"]);
                 mode.SetPolicy(group_type, (AT_NET_PRIORITY_TYPE)policy["priority"], (AT_NET_RULE_TYPE)policy["rule"], (ulong)policy["upload"], (ulong)policy["download"], (int)policy["net"]);
                 mode.SetBlock(group_type, (int)policy["block"] != 0);
                 mode.SetSpeed(group_type, (int)policy["speed"] != 0);
@@ -171,7 +171,7 @@ namespace TordaRix
         void SetGroupPolicy(AT_NET_GROUP_TYPE group_type, string field, long value)
         {
             db.UpdatePolicy(active_mode, group_type, field, value);
-            LoadModeRule(mode_file_id: (long)db.GetMode(active_mode)["mode_id"], mode: modes[active_mode]);
+            LoadModeRule(mode_id: (long)db.GetMode(active_mode)["mode_id"], mode: modes[active_mode]);
             modes[active_mode].Apply(net.events.groups[(int)group_type]);
         }
 

@@ -165,9 +165,9 @@ namespace TordaRix
                 // Every page's network_option_changable is cleared before any combo box is
                 // rebuilt, and set back only after all pages are done. So the SelectedIndex and
                 // SelectedItem changes below all happen while it is false.
-                foreach (var _p in QosPage.group_pages)
+                foreach (var page in QosPage.group_pages)
                 {
-                    _p.Value.network_option_changable = false;
+                    page.Value.network_option_changable = false;
                 }
 
                 foreach (var group_page in QosPage.group_pages)
@@ -243,9 +243,9 @@ namespace TordaRix
                     }
                 }
 
-                foreach (var _p in QosPage.group_pages)
+                foreach (var page in QosPage.group_pages)
                 {
-                    _p.Value.network_option_changable = true;
+                    page.Value.network_option_changable = true;
                 }
             }
         }
@@ -346,23 +346,23 @@ namespace TordaRix
 
             // The rules are copied to an array first, so DelPass below does not change the
             // collection being walked.
-            var rule_list_in_rtime = ATNetRule.rule_pass.Values.ToArray();
+            var rules = ATNetRule.rule_pass.Values.ToArray();
 
             List<uint> pids = new List<uint> { };
-            for (int i = 0; i < rule_list_in_rtime.Count(); i++)
+            for (int i = 0; i < rules.Count(); i++)
             {
                 try
                 {
                     // GetProcessById throws when no process has that id. Both the throw and a null
                     // result mark the rule's process as gone.
-                    if (Process.GetProcessById((int)rule_list_in_rtime[i].processId) == null)
+                    if (Process.GetProcessById((int)rules[i].processId) == null)
                     {
-                        pids.Add(rule_list_in_rtime[i].processId);
+                        pids.Add(rules[i].processId);
                     }
                 }
                 catch
                 {
-                    pids.Add(rule_list_in_rtime[i].processId);
+                    pids.Add(rules[i].processId);
                     continue;
                 }
             }
@@ -386,12 +386,12 @@ namespace TordaRix
                 Focusable = false
             };
             AppGroups.Items.Add(item);
-            Frame f = new Frame();
+            Frame frame = new Frame();
 
             //our pages that we created in the XAML editor
             QosGroupPage grp = new QosGroupPage(group);
-            f.Navigate(grp);
-            item.Content = f;
+            frame.Navigate(grp);
+            item.Content = frame;
 
             group_pages.Add(group.type, grp);
             
@@ -569,7 +569,7 @@ namespace TordaRix
             app.db.ResetPolicy(active_mode);
             var mode = app.db.GetMode(active_mode);
             long mode_id = (long)mode["mode_id"];
-            app.LoadModeRule(mode_file_id: mode_id, mode: app.modes[active_mode]);
+            app.LoadModeRule(mode_id: mode_id, mode: app.modes[active_mode]);
             app.ApplyMode(active_mode);
 
             {
@@ -604,7 +604,6 @@ namespace TordaRix
             // The chosen profile's policies are copied into the AUTO mode slot. That slot is then
             // applied, so the App's active mode stays AUTO.
             ATNetMode mode = app.modes[AT_NET_MODE_TYPE.AUTO];
-            var auto_mode = app.db.GetMode(mode_type);
 
             foreach (var group in app.db.Tables["groups"])
             {
@@ -640,12 +639,12 @@ namespace TordaRix
 
         private void UpdateModeTitle()
         {
-            tbTitle.Text = (string)mode_buttons[active_mode].txt.Text;
+            tbTitle.Text = mode_buttons[active_mode].txt.Text;
             if (active_mode == AT_NET_MODE_TYPE.AUTO)
             {
                 // In Auto the title shows the sub-profile in use, for example "Auto > Game" or
                 // "Auto > Smart".
-                tbTitle.Text += " > " + (string)mode_buttons[auto_game_flag ? AT_NET_MODE_TYPE.GAMING : AT_NET_MODE_TYPE.SMART].txt.Text;
+                tbTitle.Text += " > " + mode_buttons[auto_game_flag ? AT_NET_MODE_TYPE.GAMING : AT_NET_MODE_TYPE.SMART].txt.Text;
             }
         }
     }
