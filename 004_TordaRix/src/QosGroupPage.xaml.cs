@@ -76,11 +76,11 @@ namespace TordaRix
             }
 
             this.GroupIcon.Source = GFImages.group_icon_n[group.type];
-            GFButton b = new GFButton("group", ((Image)this.FindName("GroupIcon")),
+            GFButton group_button = new GFButton("group", ((Image)this.FindName("GroupIcon")),
                                            GFImages.group_icon_n[group.type],
                                            GFImages.group_icon_d[group.type]);
 
-            b.SetClickCallback(delegate (GFButton button)
+            group_button.SetClickCallback(delegate (GFButton button)
             {
                 // The list page is a single static instance shared by every group page. Its
                 // GroupType must be set before navigating so it shows this group.
@@ -366,12 +366,12 @@ namespace TordaRix
                 {
                     // Each item's Tag holds the network index at [0] and the value passed to
                     // SetNetwork at [1].
-                    dynamic[] a = (dynamic[])(obj as ComboBoxItem).Tag;
+                    dynamic[] tag = (dynamic[])(obj as ComboBoxItem).Tag;
 
-                    if (a[0] == this.group.net_index)
+                    if (tag[0] == this.group.net_index)
                     {
                         this.cbNetworkOptions.SelectedItem = obj;
-                        this.group.route.SetNetwork(a[0], a[1]);
+                        this.group.route.SetNetwork(tag[0], tag[1]);
                         network_option_changable = true;
                         return;
                     }
@@ -393,7 +393,7 @@ namespace TordaRix
                 app.active_mode == ATNet.AT_NET_MODE_TYPE.FILE_SHARING
                 )
             {
-                ATNet.AT_NET_GROUP_TYPE[] g_list =
+                ATNet.AT_NET_GROUP_TYPE[] group_types =
                 {
                         ATNet.AT_NET_GROUP_TYPE.GAME,
                         ATNet.AT_NET_GROUP_TYPE.STREAM,
@@ -403,7 +403,7 @@ namespace TordaRix
                         ATNet.AT_NET_GROUP_TYPE.OTHERS,
                         ATNet.AT_NET_GROUP_TYPE.FILETRANSFER
                 };
-                foreach (ATNet.AT_NET_GROUP_TYPE type in g_list)
+                foreach (ATNet.AT_NET_GROUP_TYPE type in group_types)
                 {
                     foreach(KeyValuePair<ATNet.AT_NET_GROUP_TYPE, QosGroupPage> kvp in QosPage.group_pages)
                     {
