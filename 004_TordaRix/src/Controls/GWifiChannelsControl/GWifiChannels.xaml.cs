@@ -77,9 +77,9 @@ namespace TordaRix.Controls.GWifiChannelsControl
 
             try
             {
-                var current_wifi_channel = GetWifiAPList();
+                var wifi_list = GetWifiAPList();
                 // The chart is drawn from the list of all networks, so without it nothing is done.
-                if (current_wifi_channel == null || current_wifi_channel.all == null)
+                if (wifi_list == null || wifi_list.all == null)
                     return;
 
 
@@ -126,7 +126,7 @@ namespace TordaRix.Controls.GWifiChannelsControl
                     max_x = 14;
                 }
 
-                foreach (var wifi_info in current_wifi_channel.all)
+                foreach (var wifi_info in wifi_list.all)
                 {
                     // 2.4 accepts only band 2.4 with channel up to 14. 5 and 60 match on band
                     // alone. Any other filter value accepts every network.
@@ -179,7 +179,7 @@ namespace TordaRix.Controls.GWifiChannelsControl
                     }
                 }
 
-                if (current_wifi_channel.all.Count >= 0)
+                if (wifi_list.all.Count >= 0)
                 {
                     // Drops series whose BSSID was not in this scan. Keys are collected first
                     // because a dictionary cannot change while being enumerated.
@@ -197,22 +197,22 @@ namespace TordaRix.Controls.GWifiChannelsControl
                     }
                 }
 
-                if (current_wifi_channel.all.Count <= 0)
+                if (wifi_list.all.Count <= 0)
                 {
                     // With an empty list the mask shows only when no up wireless adapter exists.
                     // With an adapter present the chart stays unmasked.
-                    var flag_wailess_type = false;
+                    var has_wireless = false;
                     var network_list = new GFNetworkInterfaceList(GF_NETWORK_FILTER_TYPE.UP);
-                    foreach (var wifif in network_list)
+                    foreach (var network in network_list)
                     {
-                        if (wifif.nic.NetworkInterfaceType == System.Net.NetworkInformation.NetworkInterfaceType.Wireless80211)
+                        if (network.nic.NetworkInterfaceType == System.Net.NetworkInformation.NetworkInterfaceType.Wireless80211)
                         {
-                            flag_wailess_type = true;
+                            has_wireless = true;
                             break;
                         } 
                     }
 
-                    Mask.Visibility = flag_wailess_type?Visibility.Hidden:Visibility.Visible;
+                    Mask.Visibility = has_wireless?Visibility.Hidden:Visibility.Visible;
 
                 } else
                 {
@@ -446,10 +446,10 @@ namespace TordaRix.Controls.GWifiChannelsControl
             // 3000 ms ticks, so a rescan happens about every 15 s.
             timer.Interval = new TimeSpan(0, 0, 0, 0, 3000);
 
-            var current_wifi_channel = GetWifiAPList();
+            var wifi_list = GetWifiAPList();
             // Preselects the band of the first connection. The timer already exists, so checking a
             // button runs an immediate update and starts it.
-            if(current_connections.Count > 0 && current_wifi_channel.current != null && current_wifi_channel.current.Count > 0)
+            if(current_connections.Count > 0 && wifi_list.current != null && wifi_list.current.Count > 0)
             {
                 var first_cc = current_connections.First();
                 var band = first_cc.Value.Band;
