@@ -88,15 +88,15 @@ namespace TordaRix.Pages.NetworkMonitor
                 return;
             }
 
-            foreach (BriveriaRouterInfo r in routers.DUT_PKT_GET_INFO)
+            foreach (BriveriaRouterInfo router in routers.DUT_PKT_GET_INFO)
             {
                 try
                 {
-                    if (Connection.Gateway == r.ip)
+                    if (Connection.Gateway == router.ip)
                     {
-                        tbSSID.Text = r.SSID;
-                        tbModel.Text = r.ProductID;
-                        tbIP.Text = r.ip;
+                        tbSSID.Text = router.SSID;
+                        tbModel.Text = router.ProductID;
+                        tbIP.Text = router.ip;
 
                         return;
                     }
@@ -121,7 +121,7 @@ namespace TordaRix.Pages.NetworkMonitor
                 dut_error_code = (DUTUtil.DUTResultMsg.DUT_RESULT)rs_spec.Result;
                 return;
             }
-            else if (rs_spec == null || rs_spec.spec == null || (int)rs_spec.Result != (int)DUTUtil.DUTResultMsg.DUT_RESULT.DUT_RESULT_SUCCESS)
+            else if (rs_spec == null || rs_spec.spec == null || rs_spec.Result != (int)DUTUtil.DUTResultMsg.DUT_RESULT.DUT_RESULT_SUCCESS)
             {
                 NotSupportError = true;
                 return;
@@ -255,10 +255,10 @@ namespace TordaRix.Pages.NetworkMonitor
             {
                 try
                 {
-                    var ret = GWiFi.GetWifiList();
-                    foreach (var v in ret.all)
+                    var wifi_list = GWiFi.GetWifiList();
+                    foreach (var wifi in wifi_list.all)
                     {
-                        if (v.BSSID == Connection.BSSID)
+                        if (wifi.BSSID == Connection.BSSID)
                         {
                             ProgressMessage = "Connect wifi ...";
                             b.ReportProgress(5);
@@ -266,9 +266,9 @@ namespace TordaRix.Pages.NetworkMonitor
                             ATProcess.Execute("netsh", string.Format("wlan connect ssid=\"{0}\" name=\"{1}\"", ssid, ssid));
                             Thread.Sleep(3000);
 
-                            foreach (var v2 in GWiFi.GetWifiList().current)
+                            foreach (var current in GWiFi.GetWifiList().current)
                             {
-                                if (v2.BSSID == Connection.BSSID)
+                                if (current.BSSID == Connection.BSSID)
                                 {
                                     i = 0;
                                 }
