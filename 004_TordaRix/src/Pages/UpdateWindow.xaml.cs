@@ -134,7 +134,7 @@ namespace TordaRix.Pages
             {
                 if (e.TotalBytesToTransfer > 0)
                 {
-                    pb_download.Value = (double)(e.BytesTransferred / (double)e.TotalBytesToTransfer) * 100;
+                    pb_download.Value = e.BytesTransferred / (double)e.TotalBytesToTransfer * 100;
                 }
             });
         }
@@ -186,18 +186,18 @@ namespace TordaRix.Pages
         private static UInt64 ConvertVersion(string ver)
         {
             UInt64 ret = 0;
-            string[] n = ver.Trim().Split('.');
-            var n_len = n.Count();
-            if (n_len <= 0)
+            string[] parts = ver.Trim().Split('.');
+            var count = parts.Count();
+            if (count <= 0)
             {
                 return 0;
             }
-            for (int i=0; i<n_len; i++)
+            for (int i=0; i<count; i++)
             {
-                UInt64 v = 0;
-                if (UInt64.TryParse(n[i], out v))
+                UInt64 part = 0;
+                if (UInt64.TryParse(parts[i], out part))
                 {
-                    ret = ret + ((UInt64)Math.Pow(10, (n_len - i - 1) * 3)) * v;
+                    ret = ret + ((UInt64)Math.Pow(10, (count - i - 1) * 3)) * part;
                 }
             }
 
