@@ -14,32 +14,32 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getAiProtectionFilter(ref UInt32 enable, ref string retRuleForJson)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
 			// Size query only. A nonzero code returns at once, so retRuleForJson keeps whatever
 			// the caller passed in and nothing is allocated.
-			ret = NativeMethods.DUT_RT_GetAiProtectionFilter(hDUT, ref enable, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetAiProtectionFilter(hDUT, ref enable, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
 			// The unchecked cast requires the reported size to stay at or below Int32.MaxValue,
 			// because larger unsigned values turn negative here.
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
 			// Unmanaged memory is needed because the native side writes into it directly. The
 			// finally block below is the only place it is released.
-			IntPtr pClrRetRuleForJson = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetRuleForJson = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
 				// Zeroing first means any bytes the native side leaves unwritten read as
 				// terminators, so PtrToStringAnsi stops inside the buffer.
-				RtlZeroMemory(pClrRetRuleForJson, allocMemSize1);
+				RtlZeroMemory(pClrRetRuleForJson, allocMemSize);
 
 				// The second call writes enable again, so the caller sees the value from this call
 				// rather than the size query.
-				ret = NativeMethods.DUT_RT_GetAiProtectionFilter(hDUT, ref enable, pClrRetRuleForJson, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetAiProtectionFilter(hDUT, ref enable, pClrRetRuleForJson, (UInt32)allocMemSize, ref retBufferSize);
 				// The string is read even when the second call returns nonzero, so callers must
 				// check the returned code before trusting retRuleForJson.
 				retRuleForJson = Marshal.PtrToStringAnsi(pClrRetRuleForJson);
@@ -67,22 +67,22 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getTrafficAnalyze(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetTrafficAnalyze(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetTrafficAnalyze(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetTrafficAnalyze(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetTrafficAnalyze(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -100,23 +100,23 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getTrafficStatistic(string client_mac, UInt32 dura, UInt32 timestamp, ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
 			// A null client_mac throws here, before any native memory is allocated.
-			ret = NativeMethods.DUT_RT_GetTrafficStatistic(hDUT, client_mac.ToCharArray(), dura, timestamp, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetTrafficStatistic(hDUT, client_mac.ToCharArray(), dura, timestamp, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetTrafficStatistic(hDUT, client_mac.ToCharArray(), dura, timestamp, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetTrafficStatistic(hDUT, client_mac.ToCharArray(), dura, timestamp, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -129,22 +129,22 @@ namespace TordaRix
 
 		public int RT_getXSetting(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetXSetting(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetXSetting(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetXSetting(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetXSetting(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -163,17 +163,17 @@ namespace TordaRix
 		{
 			Int32 ret = -1;
 			// Fixed size of 36 bytes. Only 32 are offered to the native side, as passed below.
-			Int32 allocMemSize1 = 36;
+			Int32 allocMemSize = 36;
 
-			IntPtr pClrRetModelname = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetModelname = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetModelname, allocMemSize1);
+				RtlZeroMemory(pClrRetModelname, allocMemSize);
 
 				// Offering 36 - 4 = 32 bytes keeps the last 4 zeroed bytes out of reach, so the
 				// string always ends with a terminator even if the native side fills every byte it
 				// is given.
-				ret = NativeMethods.DUT_RT_GetModelname(hDUT, pClrRetModelname, (UInt32)(allocMemSize1 - 4));
+				ret = NativeMethods.DUT_RT_GetModelname(hDUT, pClrRetModelname, (UInt32)(allocMemSize - 4));
 				// A model name longer than 32 bytes arrives cut short, or not at all, depending on
 				// the native return. The code is returned unchanged for the caller to check.
 				retModelname = Marshal.PtrToStringAnsi(pClrRetModelname);
@@ -197,22 +197,22 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getNVRAM(string items, ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetNVRAM(hDUT, items.ToCharArray(), (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetNVRAM(hDUT, items.ToCharArray(), (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetNVRAM(hDUT, items.ToCharArray(), pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetNVRAM(hDUT, items.ToCharArray(), pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -233,22 +233,22 @@ namespace TordaRix
 
 		public int RT_linkInternetStatus(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_LinkInternetStatus(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_LinkInternetStatus(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_LinkInternetStatus(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_LinkInternetStatus(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -272,22 +272,22 @@ namespace TordaRix
 		/// </summary>
 		public int RT_checkBriveriaModel2Json(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_CheckBriveriaModel2Json(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_CheckBriveriaModel2Json(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_CheckBriveriaModel2Json(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_CheckBriveriaModel2Json(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -300,22 +300,22 @@ namespace TordaRix
 
 		public int RT_getRCSupport(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetRCSupport(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetRCSupport(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetRCSupport(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetRCSupport(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -328,22 +328,22 @@ namespace TordaRix
 
 		public int RT_getHttpWANAccess(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetHttpWANAccess(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetHttpWANAccess(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetHttpWANAccess(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetHttpWANAccess(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -364,22 +364,22 @@ namespace TordaRix
 
 		public int RT_dhcpLeaseList(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_DHCPLeaseList(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_DHCPLeaseList(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_DHCPLeaseList(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_DHCPLeaseList(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -392,22 +392,22 @@ namespace TordaRix
 
 		public int RT_bwdpi_ClientList(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_BWDPI_ClientList(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_BWDPI_ClientList(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_BWDPI_ClientList(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_BWDPI_ClientList(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -438,22 +438,22 @@ namespace TordaRix
 
 		public int RT_getBandwidthMonitor(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetBandwidthMonitor(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetBandwidthMonitor(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetBandwidthMonitor(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetBandwidthMonitor(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -466,22 +466,22 @@ namespace TordaRix
 
 		public int RT_getNotification(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetNotification(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetNotification(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetNotification(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetNotification(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -511,22 +511,22 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getVPNClientList(UInt32 type, ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetVPNClientList(hDUT, type, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetVPNClientList(hDUT, type, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetVPNClientList(hDUT, type, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetVPNClientList(hDUT, type, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -575,22 +575,22 @@ namespace TordaRix
 
 		public int RT_PLC_getPhyRate(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_PLC_GetPhyRate(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_PLC_GetPhyRate(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_PLC_GetPhyRate(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_PLC_GetPhyRate(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -603,22 +603,22 @@ namespace TordaRix
 
 		public int RT_usbInfo(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_USBInfo(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_USBInfo(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_USBInfo(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_USBInfo(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -639,22 +639,22 @@ namespace TordaRix
 
 		public int RT_usbIsExist(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_USBIsExist(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_USBIsExist(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_USBIsExist(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_USBIsExist(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -692,22 +692,22 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getAPList(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetAPList(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetAPList(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetAPList(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetAPList(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -720,22 +720,22 @@ namespace TordaRix
 
 		public int RT_getMacFilterMode(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetMacFilterMode(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetMacFilterMode(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetMacFilterMode(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetMacFilterMode(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -756,22 +756,22 @@ namespace TordaRix
 
 		public int RT_getMacFilterList(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetMacFilterList(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetMacFilterList(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetMacFilterList(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetMacFilterList(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -789,22 +789,22 @@ namespace TordaRix
 
 		public int RT_getMacFilter(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetMacFilter(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetMacFilter(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetMacFilter(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetMacFilter(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -832,22 +832,22 @@ namespace TordaRix
 
 		public int RT_getRepeaterConfig(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetRepeaterConfig(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetRepeaterConfig(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetRepeaterConfig(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetRepeaterConfig(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -860,22 +860,22 @@ namespace TordaRix
 
 		public int RT_getWirelessLinkRate(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetWirelessLinkRate(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetWirelessLinkRate(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetWirelessLinkRate(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetWirelessLinkRate(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -888,22 +888,22 @@ namespace TordaRix
 
 		public int RT_getAiProtectionIPSReport(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetAiProtectionIPSReport(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetAiProtectionIPSReport(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetAiProtectionIPSReport(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetAiProtectionIPSReport(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -920,22 +920,22 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getManuallyAssignIP(ref UInt32 enable, ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetManuallyAssignIP(hDUT, ref enable, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetManuallyAssignIP(hDUT, ref enable, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetManuallyAssignIP(hDUT, ref enable, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetManuallyAssignIP(hDUT, ref enable, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -971,22 +971,22 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getPortForward(ref UInt32 enable, ref string retRuleForJson)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetPortForward(hDUT, ref enable, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetPortForward(hDUT, ref enable, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetRuleForJson = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetRuleForJson = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetRuleForJson, allocMemSize1);
+				RtlZeroMemory(pClrRetRuleForJson, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetPortForward(hDUT, ref enable, pClrRetRuleForJson, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetPortForward(hDUT, ref enable, pClrRetRuleForJson, (UInt32)allocMemSize, ref retBufferSize);
 				retRuleForJson = Marshal.PtrToStringAnsi(pClrRetRuleForJson);
 			}
 			finally
@@ -1021,22 +1021,22 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getTimeZone(string arg_json, ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetTimeZone(hDUT, arg_json.ToCharArray(), (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetTimeZone(hDUT, arg_json.ToCharArray(), (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetTimeZone(hDUT, arg_json.ToCharArray(), pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetTimeZone(hDUT, arg_json.ToCharArray(), pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -1049,22 +1049,22 @@ namespace TordaRix
 
 		public int RT_getTimeZoneInfo(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetTimeZoneInfo(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetTimeZoneInfo(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetTimeZoneInfo(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetTimeZoneInfo(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -1085,22 +1085,22 @@ namespace TordaRix
 
 		public int RT_getTelnet(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetTelnet(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetTelnet(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetTelnet(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetTelnet(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
@@ -1125,22 +1125,22 @@ namespace TordaRix
 		/// </summary>
 		public int RT_getWifiProbeStatus(ref string retJsonBuffer)
 		{
-			UInt32 pretBufferSize1 = 0;
-			Int32 allocMemSize1 = 0;
+			UInt32 retBufferSize = 0;
+			Int32 allocMemSize = 0;
 			Int32 ret = -1;
 
-			ret = NativeMethods.DUT_RT_GetWifiProbeStatus(hDUT, (IntPtr)0, 0, ref pretBufferSize1);
+			ret = NativeMethods.DUT_RT_GetWifiProbeStatus(hDUT, (IntPtr)0, 0, ref retBufferSize);
 			if (ret != 0)
 				return ret;
 
-			allocMemSize1 = (Int32)pretBufferSize1;
+			allocMemSize = (Int32)retBufferSize;
 
-			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize1);
+			IntPtr pClrRetJsonBuffer = Marshal.AllocHGlobal(allocMemSize);
 			try
 			{
-				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize1);
+				RtlZeroMemory(pClrRetJsonBuffer, allocMemSize);
 
-				ret = NativeMethods.DUT_RT_GetWifiProbeStatus(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize1, ref pretBufferSize1);
+				ret = NativeMethods.DUT_RT_GetWifiProbeStatus(hDUT, pClrRetJsonBuffer, (UInt32)allocMemSize, ref retBufferSize);
 				retJsonBuffer = Marshal.PtrToStringAnsi(pClrRetJsonBuffer);
 			}
 			finally
