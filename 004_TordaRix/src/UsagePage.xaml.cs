@@ -281,25 +281,25 @@ namespace TordaRix
         }
         public GFSwitch GetGroupControl(AT_NET_GROUP_TYPE group_type, SolidColorBrush color)
         {
-            Grid g = new Grid()
+            Grid row = new Grid()
             {
                 Height = 23,
                 Margin = new Thickness(3, 3, 3, 3)
             };
-            Grid gs = new Grid()
+            Grid color_strip = new Grid()
             {
                 Background = color,
                 HorizontalAlignment = HorizontalAlignment.Left,
                 Width = 8
             };
-            Image b = new Image()
+            Image bar = new Image()
             {
                 Source = GFImages.BarButton_N,
                 Stretch = Stretch.Fill,
                 Margin = new Thickness(8, 0, 0, 0),
                 HorizontalAlignment = HorizontalAlignment.Left
             };
-            Image img = new Image()
+            Image icon = new Image()
             {
                 Margin = new Thickness(12, 0, 0, 0),
                 HorizontalAlignment = HorizontalAlignment.Left,
@@ -308,7 +308,7 @@ namespace TordaRix
                 Width = 20,
             };
 
-            TextBlock tb = new TextBlock
+            TextBlock label = new TextBlock
             {
                 Foreground = GFColors.White,
                 FontSize = 12,
@@ -317,16 +317,16 @@ namespace TordaRix
             };
             // The label text comes from a resource keyed by the group's numeric value, so it
             // follows culture updates.
-            tb.SetResourceReference(TextBlock.TextProperty, "_s_group_" + ((int)group_type).ToString());
+            label.SetResourceReference(TextBlock.TextProperty, "_s_group_" + ((int)group_type).ToString());
 
-            g.Children.Add(gs);
-            g.Children.Add(b);
-            g.Children.Add(img);
-            g.Children.Add(tb);
+            row.Children.Add(color_strip);
+            row.Children.Add(bar);
+            row.Children.Add(icon);
+            row.Children.Add(label);
 
-            GFSwitch sw = new GFSwitch(group_type.ToString(), b, GFImages.BarButton_D, GFImages.BarButton_N, tb);
+            GFSwitch sw = new GFSwitch(group_type.ToString(), bar, GFImages.BarButton_D, GFImages.BarButton_N, label);
 
-            spGroupList.Children.Add(g);
+            spGroupList.Children.Add(row);
             return sw;
         }
 
