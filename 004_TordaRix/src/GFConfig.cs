@@ -94,14 +94,14 @@ namespace TordaRix
                 // The value is also written directly under HKCU\Environment, whichever target
                 // succeeded above. Any failure here is ignored, so Init never throws from this
                 // step.
-                Microsoft.Win32.RegistryKey oRegistryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Environment", true);
-                if (oRegistryKey == null)
+                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Environment", true);
+                if (key == null)
                 {
-                    oRegistryKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Environment");
+                    key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Environment");
                 }
-                if (oRegistryKey != null)
+                if (key != null)
                 {
-                    oRegistryKey.SetValue("TordaRixUserPath", user_dir);
+                    key.SetValue("TordaRixUserPath", user_dir);
                 }
             }
             catch
@@ -122,7 +122,7 @@ namespace TordaRix
                     {
                         // GetProcessById throws when no process has this id, so a PID left by an
                         // ended run is reset to 0 and reported as 0.
-                        System.Diagnostics.Process p = System.Diagnostics.Process.GetProcessById(pid);
+                        System.Diagnostics.Process.GetProcessById(pid);
                         return pid;
                     }
                     catch
@@ -402,12 +402,12 @@ namespace TordaRix
             // The overload without CharSet returns raw bytes, which are decoded with the given
             // encoding. A null default means a missing key returns 0 bytes, so defaultValue is
             // returned for both a missing key and an empty value.
-            int RetCount = GFConfig.GetPrivateProfileString(section, key, null, buffer, maxValueLen, ini);
+            int count = GFConfig.GetPrivateProfileString(section, key, null, buffer, maxValueLen, ini);
 
-            if (RetCount > 0)
+            if (count > 0)
             {
-                // RetCount does not include the terminator, so only the value bytes are decoded.
-                return Encoding.GetEncoding(encoding).GetString(buffer, 0, RetCount);
+                // count does not include the terminator, so only the value bytes are decoded.
+                return Encoding.GetEncoding(encoding).GetString(buffer, 0, count);
             }
             else
                 return defaultValue;
