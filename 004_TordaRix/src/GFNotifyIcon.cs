@@ -23,17 +23,17 @@ namespace TordaRix
 			notifyicon.Icon = new Icon(AT.Lib.ATWin.ExeDir + "/gf.ico");
 			notifyicon.Text = "TordaRix V";
 			notifyicon.Visible = true;
-			notifyicon.DoubleClick += notifiyicon_DoubleClick;
-			ContextMenu cm = new ContextMenu();
-			notifyicon.ContextMenu = cm;
+			notifyicon.DoubleClick += notifyicon_DoubleClick;
+			ContextMenu menu = new ContextMenu();
+			notifyicon.ContextMenu = menu;
 			notifyicon.MouseClick += (sender, e) =>
 			{
 				if (e.Button == MouseButtons.Left)
 				{
 					// NotifyIcon shows its menu only on right click; this calls its non-public
 					// ShowContextMenu so left click opens it too.
-					var mi = typeof(NotifyIcon).GetMethod("ShowContextMenu", BindingFlags.Instance | BindingFlags.NonPublic);
-					mi.Invoke(notifyicon, null);
+					var show_menu = typeof(NotifyIcon).GetMethod("ShowContextMenu", BindingFlags.Instance | BindingFlags.NonPublic);
+					show_menu.Invoke(notifyicon, null);
 				}
 			};
             
@@ -49,7 +49,7 @@ namespace TordaRix
 				var win = new Pages.SettingsWindow();
 				win.ShowDialog();
 			};
-			cm.MenuItems.Add(item_settings);
+			menu.MenuItems.Add(item_settings);
 
 			item_updates = new MenuItem();
 			item_updates.Index = 0;
@@ -60,7 +60,7 @@ namespace TordaRix
 				var win = new Pages.UpdateWindow();
 				win.ShowDialog();
 			};
-			cm.MenuItems.Add(item_updates);
+			menu.MenuItems.Add(item_updates);
 
 			item_exit = new MenuItem();
 			item_exit.Index = 1;
@@ -69,7 +69,7 @@ namespace TordaRix
 			{
 				System.Windows.Application.Current.Shutdown();
 			};
-			cm.MenuItems.Add(item_exit);
+			menu.MenuItems.Add(item_exit);
 
 			// Fills in the item texts; call again after the resource strings change.
 			Update();
@@ -80,7 +80,7 @@ namespace TordaRix
 			Visible = false;
 			notifyicon.Dispose();
 		}
-		private void notifiyicon_DoubleClick(object sender, EventArgs e)
+		private void notifyicon_DoubleClick(object sender, EventArgs e)
 		{
 			// Closes the small window if one is open before showing the main window.
 			if (((App)System.Windows.Application.Current).small_win != null)
@@ -125,7 +125,7 @@ namespace TordaRix
 				notifyicon.ShowBalloonTip(3000, null, ((App)System.Windows.Application.Current).FindResource("_s_balloontip_start").ToString(), ToolTipIcon.Info);
 				// Adds a handler on every call, so calling this twice makes one balloon click run
 				// the handler twice.
-				notifyicon.BalloonTipClicked += notifiyicon_DoubleClick;
+				notifyicon.BalloonTipClicked += notifyicon_DoubleClick;
 			}
 			catch { }
 		}
