@@ -16,7 +16,7 @@ namespace TordaRix
     /// </summary>
     public class CulturesHelper
     {
-        // Lanaguages
+        // Languages
         private static bool exists = false;
         private static string folder = "Cultures";
         private static List<CultureInfo> langs = new List<CultureInfo>(); //Languages
@@ -68,7 +68,7 @@ namespace TordaRix
         }
 
         /// <summary>
-        /// Change Lanaguage
+        /// Change Language
         /// </summary>
         public void Change()
         {
