@@ -47,9 +47,9 @@ namespace DUTUtil
             {
                 if (nic.OperationalStatus == OperationalStatus.Up)
                 {
-                    foreach (var d in nic.GetIPProperties()?.GatewayAddresses)
+                    foreach (var gateway in nic.GetIPProperties()?.GatewayAddresses)
                     {
-                        gateways.Add(d.Address.ToString());
+                        gateways.Add(gateway.Address.ToString());
                     }
                 }
             }
@@ -63,7 +63,7 @@ namespace DUTUtil
             {
                 dut = null;
                 dut = new TordaRix.DUTUtil();
-                dut.hostAddress(ip.Trim(), 80, 0);
+                dut.hostAddress(ip.Trim(), 80, PROTOCOL_TYPE_HTTP);
                 dut.connectTimeout(10);
                 result = (DUT_RESULT)dut.authorization(account, password);
             }
@@ -78,7 +78,7 @@ namespace DUTUtil
         {
             if (args.Length < 4)
             {
-                jdata.Add("Result", -3);
+                jdata.Add("Result", (int)DUT_RESULT.DUT_RESULT_INVALID_VALUE);
             }
             else
             {
@@ -102,21 +102,21 @@ namespace DUTUtil
                         jdata.Add("QoSType", -1);
                     }
                     // AdaptiveQoS
-                    uint customize = 0;
+                    uint adaptiveType = 0;
                     uint upload = 0;
                     uint download = 0;
-                    string Setting = null;
-                    result = (DUT_RESULT)dut.RT_getQoSAdaptive(ref customize, ref upload, ref download, ref Setting);
+                    string customizeJson = null;
+                    result = (DUT_RESULT)dut.RT_getQoSAdaptive(ref adaptiveType, ref upload, ref download, ref customizeJson);
                     if (result == DUT_RESULT.DUT_RESULT_SUCCESS)
                     {
                         JObject jQoSA = new JObject();
-                        jQoSA.Add("Type", customize);
+                        jQoSA.Add("Type", adaptiveType);
                         jQoSA.Add("Upload", upload);
                         jQoSA.Add("Download", download);
                         try
                         {
-                            var jsetting = JObject.Parse(Setting);
-                            jQoSA.Add("Customize", jsetting.SelectToken("customize"));
+                            var jCustomize = JObject.Parse(customizeJson);
+                            jQoSA.Add("Customize", jCustomize.SelectToken("customize"));
                         }
                         catch { }
                         jdata.Add("Adaptive", jQoSA);
@@ -147,11 +147,11 @@ namespace DUTUtil
                         jdata.Add("Traditional", jQoST);
                     }
                     // Bandwidth Limiter
-                    string mac = null;
-                    result = (DUT_RESULT)dut.RT_getQoSBandwidthLimiter(ref mac);
+                    string bandwidthLimiter = null;
+                    result = (DUT_RESULT)dut.RT_getQoSBandwidthLimiter(ref bandwidthLimiter);
                     if (result == DUT_RESULT.DUT_RESULT_SUCCESS)
                     {
-                        jdata.Add("BandwidthLimiter", mac);
+                        jdata.Add("BandwidthLimiter", bandwidthLimiter);
                     }
                     else
                     {
@@ -167,7 +167,7 @@ namespace DUTUtil
         {
             if (args.Length < 8)
             {
-                jdata.Add("Result",-3);
+                jdata.Add("Result", (int)DUT_RESULT.DUT_RESULT_INVALID_VALUE);
             }
             else
             {
@@ -189,9 +189,9 @@ namespace DUTUtil
                     }
                     else
                     {
-                        if (enable == 0 || type != 1)
+                        if (enable == 0 || type != (uint)QOS_TYPE.ADAPTIVE)
                         {
-                            result = (DUT_RESULT)dut.RT_setQoS(1, 1);
+                            result = (DUT_RESULT)dut.RT_setQoS(1, (uint)QOS_TYPE.ADAPTIVE);
                             if (result != DUT_RESULT.DUT_RESULT_SUCCESS)
                             {
                                 jdata.Add("Result", (int)result);
@@ -202,21 +202,21 @@ namespace DUTUtil
                             uint Type;
                             if(!uint.TryParse(args[4],out Type))
                             {
-                                jdata.Add("Result", -3);
+                                jdata.Add("Result", (int)DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                             }
                             else
                             {
                                 uint Upload;
                                 if (!uint.TryParse(args[5], out Upload))
                                 {
-                                    jdata.Add("Result", -3);
+                                    jdata.Add("Result", (int)DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                                 }
                                 else
                                 {
                                     uint Download;
                                     if (!uint.TryParse(args[6], out Download))
                                     {
-                                        jdata.Add("Result", -3);
+                                        jdata.Add("Result", (int)DUT_RESULT.DUT_RESULT_INVALID_VALUE);
                                     }
                                     else
                                     {
@@ -252,7 +252,7 @@ namespace DUTUtil
         {
             if (args.Length < 4)
             {
-                jdata.Add("Result",-3);
+                jdata.Add("Result", (int)DUT_RESULT.DUT_RESULT_INVALID_VALUE);
             }
             else
             {
@@ -294,7 +294,7 @@ namespace DUTUtil
                     }
                     else
                     {
-                        jdata.Add("Result", 0);
+                        jdata.Add("Result", (int)DUT_RESULT.DUT_RESULT_SUCCESS);
                     }
                 }
             }
