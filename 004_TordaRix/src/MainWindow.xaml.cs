@@ -58,10 +58,10 @@ namespace TordaRix
             base.EndInit();
             
             // Window Buttons
-            GFButton WinHelp = new GFButton("WinHelp", (Image)FindName("WinHelp"), GFImages.Windows.Help_N, GFImages.Windows.Help_D);
-            GFButton WinClose = new GFButton("WinClose", (Image)FindName("WinClose"), GFImages.Windows.Close_N, GFImages.Windows.Close_D);
-            GFButton WinMinimize = new GFButton("WinMinimize", (Image)FindName("WinMinimize"), GFImages.Windows.Minimize_N, GFImages.Windows.Minimize_D);
-            GFButton WinResize = new GFButton("WinResize", (Image)FindName("WinResize"), GFImages.Windows.ResizeMini_N, GFImages.Windows.ResizeMini_D);
+            GFButton help_button = new GFButton("WinHelp", (Image)FindName("WinHelp"), GFImages.Windows.Help_N, GFImages.Windows.Help_D);
+            GFButton close_button = new GFButton("WinClose", (Image)FindName("WinClose"), GFImages.Windows.Close_N, GFImages.Windows.Close_D);
+            GFButton minimize_button = new GFButton("WinMinimize", (Image)FindName("WinMinimize"), GFImages.Windows.Minimize_N, GFImages.Windows.Minimize_D);
+            GFButton resize_button = new GFButton("WinResize", (Image)FindName("WinResize"), GFImages.Windows.ResizeMini_N, GFImages.Windows.ResizeMini_D);
             // This selects the QoS tab at startup. The event args are unused by the handler, so
             // null is passed.
             this.tab_MouseLeftButtonUp(FindName("tab_qos"), null);
@@ -81,7 +81,7 @@ namespace TordaRix
                 GFConfig.FirstStart = false;
                 CulturesHelper chlp = new CulturesHelper();
                 chlp.ChangeCurrent();
-                ((App)Application.Current).notifyicon.Update();
+                app.notifyicon.Update();
                 var window = new Pages.SettingsWindow();
                 window.ShowDialog();
             }
@@ -108,7 +108,7 @@ namespace TordaRix
                     app.small_win.WinResize_MouseLeftButtonUp(null, null);
                 }
                 else
-                    ((App)Application.Current).ShowMainWindow();
+                    app.ShowMainWindow();
             }
 
             System.Threading.Interlocked.CompareExchange(ref signal_openwin, 0, signal);
@@ -137,10 +137,10 @@ namespace TordaRix
                             // An exe already in the database takes its stored group, and
                             // `continue` skips the heuristics below. Lookup errors fall through to
                             // the heuristics.
-                            var exedb = ((App)Application.Current).db.GetExe(glob_path);
-                            if (exedb != null)
+                            var exe = app.db.GetExe(glob_path);
+                            if (exe != null)
                             {
-                                info.group_type = (AT.Lib.Net.AT_NET_GROUP_TYPE)(((App)Application.Current).db.group_types[(dynamic)exedb["group_id"]]);
+                                info.group_type = (AT_NET_GROUP_TYPE)app.db.group_types[exe["group_id"]];
                                 continue;
                             }
                         }
@@ -149,7 +149,7 @@ namespace TordaRix
                         }
 
                         // Paths containing "setup", "update", "helper" or "install" are saved as
-                        // WINDOWS without querying GFRDB. The IndexOf matches are case-sensitive.
+                        // PASS without querying GFRDB. The IndexOf matches are case-sensitive.
                         if (glob_path.Length >= 5)
                         {
                             if ((glob_path.IndexOf("setup") >= 0 || glob_path.IndexOf("update") >= 0
@@ -163,22 +163,21 @@ namespace TordaRix
 
                         try
                         {
-                            AT_NET_GROUP_TYPE? gtp = null;
-                            gtp = GFRDB.Query(info, null);
+                            AT_NET_GROUP_TYPE? group_type = GFRDB.Query(info, null);
                             // Only these groups are accepted from GFRDB. Any other result
                             // leaves the process for the user to classify.
-                            if (gtp != AT_NET_GROUP_TYPE.GAME && gtp != AT_NET_GROUP_TYPE.STREAM
-                                && gtp != AT_NET_GROUP_TYPE.WEB && gtp != AT_NET_GROUP_TYPE.PASS
-                                && gtp != AT_NET_GROUP_TYPE.OTHERS && gtp != AT_NET_GROUP_TYPE.OTHERS
-                                && gtp != AT_NET_GROUP_TYPE.FILETRANSFER && gtp != AT_NET_GROUP_TYPE.MESSAGE)
+                            if (group_type != AT_NET_GROUP_TYPE.GAME && group_type != AT_NET_GROUP_TYPE.STREAM
+                                && group_type != AT_NET_GROUP_TYPE.WEB && group_type != AT_NET_GROUP_TYPE.PASS
+                                && group_type != AT_NET_GROUP_TYPE.OTHERS
+                                && group_type != AT_NET_GROUP_TYPE.FILETRANSFER && group_type != AT_NET_GROUP_TYPE.MESSAGE)
                             {
-                                gtp = null;
+                                group_type = null;
                             }
                             
-                            if (gtp != null)
+                            if (group_type != null)
                             {
-                                info.group_type = (AT_NET_GROUP_TYPE)gtp;
-                                app.db.NewExe((AT_NET_GROUP_TYPE)gtp, info.name, info.path);
+                                info.group_type = (AT_NET_GROUP_TYPE)group_type;
+                                app.db.NewExe((AT_NET_GROUP_TYPE)group_type, info.name, info.path);
                             }
                             else
                             {
@@ -199,13 +198,13 @@ namespace TordaRix
                     // handled by one window at a time.
                     if (Pages.SetGroupWindow.opened <= 0)
                     {
-                        var sgw = new Pages.SetGroupWindow(null, true);
-                        sgw.Visibility = Visibility.Visible;
-                        sgw.Activate();
-                        sgw.Topmost = true;
-                        sgw.Show();
-                        sgw.Focus();
-                        sgw.Activate();
+                        var window = new Pages.SetGroupWindow(null, true);
+                        window.Visibility = Visibility.Visible;
+                        window.Activate();
+                        window.Topmost = true;
+                        window.Show();
+                        window.Focus();
+                        window.Activate();
                     }
                 }
             }
@@ -321,27 +320,27 @@ namespace TordaRix
 
         private void tab_MouseEnter(object sender, MouseEventArgs e)
         {
-            TextBlock l = sender as TextBlock;
+            TextBlock tab = sender as TextBlock;
             // The active tab keeps its highlight and does not react to hover.
-            if (l == null || l.Name == this.tab_active)
+            if (tab == null || tab.Name == this.tab_active)
                 return;
-            l.Foreground = GFColors.White;
+            tab.Foreground = GFColors.White;
             Mouse.OverrideCursor = Cursors.Hand;
         }
 
         private void tab_MouseLeave(object sender, MouseEventArgs e)
         {
-            TextBlock l = sender as TextBlock;
-            if (l == null || l.Name == this.tab_active)
+            TextBlock tab = sender as TextBlock;
+            if (tab == null || tab.Name == this.tab_active)
                 return;
-            l.Foreground = GFColors.Gray;
+            tab.Foreground = GFColors.Gray;
             Mouse.OverrideCursor = Cursors.Arrow;
         }
 
         private void tab_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            TextBlock l = sender as TextBlock;
-            if (l == null || l.Name == this.tab_active)
+            TextBlock tab = sender as TextBlock;
+            if (tab == null || tab.Name == this.tab_active)
                 return;
             // Relies on naming: each tab TextBlock "X" has an indicator Grid named "X_active".
             if (this.tab_active != null)
@@ -349,10 +348,10 @@ namespace TordaRix
                 ((Grid)this.FindName(tab_active + "_active")).Background = null;
                 ((TextBlock)this.FindName(tab_active)).Foreground = GFColors.Gray;
             }
-            ((Grid)this.FindName(l.Name + "_active")).Background = this.FindResource("TabActive") as ImageBrush;
-            l.Foreground = GFColors.White;
+            ((Grid)this.FindName(tab.Name + "_active")).Background = this.FindResource("TabActive") as ImageBrush;
+            tab.Foreground = GFColors.White;
 
-            switch (l.Name)
+            switch (tab.Name)
             {
                 case "tab_qos":
                     // Pages are static and created lazily, so their state survives tab switches
@@ -374,7 +373,7 @@ namespace TordaRix
                     break;
             }
 
-            tab_active = l.Name;
+            tab_active = tab.Name;
         }
 
         private void Window_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -383,7 +382,7 @@ namespace TordaRix
             // mode buttons are brought in line with the app's active mode.
             if (((bool)e.NewValue) && (page_qos != null))
             {
-                AT_NET_MODE_TYPE mode = ((App)Application.Current).active_mode;
+                AT_NET_MODE_TYPE mode = app.active_mode;
                 if (page_qos.active_mode != mode)
                 {
                     page_qos.tab_mode.Active(page_qos.mode_buttons[mode].name, true);
@@ -395,7 +394,7 @@ namespace TordaRix
         {
             // A start_window of 1 starts minimized in the tray, 2 starts in the compact window,
             // and any other value shows the full window.
-            switch(((App)Application.Current).start_window)
+            switch(app.start_window)
             {
                 case 1:
                     {
@@ -403,7 +402,7 @@ namespace TordaRix
                         ShowInTaskbar = false;
                         // The tray notification is deferred until after Loaded has finished.
                         Dispatcher.BeginInvoke(new Action(() => {
-                            ((App)Application.Current).notifyicon.ShowNotification();
+                            app.notifyicon.ShowNotification();
                         }));
                     }
                     break;
@@ -417,27 +416,27 @@ namespace TordaRix
 
         private void SignalCreatedCallback(string path, WatcherChangeTypes type)
         {
-            string n = Path.GetFileName(path);
+            string file_name = Path.GetFileName(path);
             try
             {
                 // Signal files are named "setmode_<int>". A suffix that is not an integer, or that
                 // matches the current mode, is ignored.
-                if (n.StartsWith("setmode_"))
+                if (file_name.StartsWith("setmode_"))
                 {
-                    string stype = n.Replace("setmode_", "");
+                    string mode_text = file_name.Replace("setmode_", "");
                     int newmode = 0;
-                    if (!int.TryParse(stype, out newmode))
+                    if (!int.TryParse(mode_text, out newmode))
                     {
                         return;
                     }
-                    if (newmode == (int)((App)Application.Current).active_mode)
+                    if (newmode == (int)app.active_mode)
                     {
                         return;
                     }
-                    ((App)Application.Current).ApplyMode((AT_NET_MODE_TYPE)newmode);
+                    app.ApplyMode((AT_NET_MODE_TYPE)newmode);
                 }
                 else
-                    switch (n)
+                    switch (file_name)
                     {
                         case "opensmallwin":
                             signal_openwin = 2;
