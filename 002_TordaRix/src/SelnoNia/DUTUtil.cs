@@ -576,7 +576,7 @@ namespace SelnoNia
         /// Two-pass read like infosvDiscover, but without the extra terminator byte, so the string
         /// ends where the library writes its null within bufsz.
         /// </summary>
-        public int RT_cleintList(ref String result_json)
+        public int RT_clientList(ref String result_json)
         {
             uint bufsz = 0;
             int bufsz_len = 0;
@@ -606,7 +606,7 @@ namespace SelnoNia
         }
 
         /// <summary>
-        /// Same two-pass read as RT_cleintList.
+        /// Same two-pass read as RT_clientList.
         /// </summary>
         public int RT_getAllClientList(ref String retJsonBuffer)
         {

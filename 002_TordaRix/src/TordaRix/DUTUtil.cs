@@ -834,7 +834,7 @@ namespace TordaRix
         /// This is a two-step query. The first call with a null buffer reports the required byte
         /// count in needLen. It returns early with that status if the call fails.
         /// </summary>
-        public int RT_cleintList(ref string result_json)
+        public int RT_clientList(ref string result_json)
         {
             uint needLen = 0;
             int buflen = 0;
@@ -866,7 +866,7 @@ namespace TordaRix
         }
 
         /// <summary>
-        /// The same size-query-then-fetch pattern is used as in RT_cleintList.
+        /// The same size-query-then-fetch pattern is used as in RT_clientList.
         /// </summary>
         public int RT_getAllClientList(ref string retJsonBuffer)
         {
