@@ -130,11 +130,11 @@ namespace TordaRix
                 return false;
             }
 
-            bool r = Insert(table, data);
+            bool inserted = Insert(table, data);
 
             Close();
 
-            if (!r)
+            if (!inserted)
             {
                 return false;
             }
@@ -308,11 +308,11 @@ namespace TordaRix
                 return false;
             }
 
-            bool r = Insert("policy", policy);
+            bool inserted = Insert("policy", policy);
 
             Close();
 
-            if (!r)
+            if (!inserted)
             {
                 return false;
             }
