@@ -152,17 +152,17 @@ namespace TordaRix
             Chart.View.Margin = new Thickness(80, 20, 20, 50);
             Chart.EndUpdate();
             // 初始化按钮
-            foreach (var g in group_names)
+            foreach (var group in group_names)
             {
-                var button = GetGroupControl(g.Key, group_colors[g.Key]);
+                var button = GetGroupControl(group.Key, group_colors[group.Key]);
                 // `group_colors` must contain every key of `group_names`, or the indexer throws
                 // here.
-                group_series[g.Key] = new GroupSeries(Chart, g.Key, g.Value, button, group_colors[g.Key]);
+                group_series[group.Key] = new GroupSeries(Chart, group.Key, group.Value, button, group_colors[group.Key]);
                 // This goes through SwitchChange, which adds or removes the series on the chart.
                 // ChangeCallback is assigned afterwards, so CheckSelectAll does not run while the
                 // list is still being built.
                 button.Switch(); // 按钮初始为打开状态
-                group_series[g.Key].ChangeCallback = CheckSelectAll;
+                group_series[group.Key].ChangeCallback = CheckSelectAll;
             }
             timer.Tick += new EventHandler(Update);
             // Each tick shifts in one new sample per series.
@@ -181,11 +181,11 @@ namespace TordaRix
 
             // Only switches whose state differs are toggled, so each button changes at most once
             // and raises at most one callback.
-            foreach (var g in group_series)
+            foreach (var series in group_series)
             {
-                if (g.Value.button.Status != select_all)
+                if (series.Value.button.Status != select_all)
                 {
-                    g.Value.button.Switch();
+                    series.Value.button.Switch();
                 }
             }
         }
