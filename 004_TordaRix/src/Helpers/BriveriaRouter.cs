@@ -225,8 +225,8 @@ namespace TordaRix.Helpers
         /// </summary>
         public void ShowMsgBox(DUT_RESULT r)
         {
-            var test = new MsgBoxWindow(GetDescription(r));
-            test.ShowDialog();
+            var window = new MsgBoxWindow(GetDescription(r));
+            window.ShowDialog();
         }
     }
 
