@@ -81,7 +81,7 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 			// Runs on the worker thread with the typed pair.
 			login_worker.DoWork += (object asyncSender, DoWorkEventArgs args) => {
 				BriveriaRouterInfo info = args.Argument as BriveriaRouterInfo;
-				(args.Argument as BriveriaRouterInfo).Connect(info._Account, info._Password);
+				info.Connect(info._Account, info._Password);
 				args.Result = args.Argument;
 			};
 			login_worker.RunWorkerCompleted += (object asyncSender, RunWorkerCompletedEventArgs args) => {
