@@ -75,8 +75,8 @@ namespace TordaRix.Pages2
 
             // The boot time is estimated as now minus TickCount. TickCount wraps after about 24.9
             // days of uptime, so the start date is only correct below that.
-            DateTime t = DateTime.Now.AddMilliseconds(-Environment.TickCount);
-            this.lblRange.Content = t.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " - " + DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            DateTime boot_time = DateTime.Now.AddMilliseconds(-Environment.TickCount);
+            this.lblRange.Content = boot_time.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " - " + DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private void Page_Unloaded(object sender, RoutedEventArgs e)
