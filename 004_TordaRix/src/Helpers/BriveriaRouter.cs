@@ -223,9 +223,9 @@ namespace TordaRix.Helpers
         /// <summary>
         /// The dialog is modal and blocks until the user closes it.
         /// </summary>
-        public void ShowMsgBox(DUT_RESULT r)
+        public void ShowMsgBox(DUT_RESULT code)
         {
-            var window = new MsgBoxWindow(GetDescription(r));
+            var window = new MsgBoxWindow(GetDescription(code));
             window.ShowDialog();
         }
     }
