@@ -116,13 +116,13 @@ namespace TordaRix.Controls.GWifiChannelsControl
 
             if (previous_elements.ContainsKey(chart_element_key))
             {
-                var rect_b = previous_elements[chart_element_key].RenderedGeometry.Bounds;
-                var rect_a = chart_element.RenderedGeometry.Bounds;
-                if (rect_b != rect_a)
+                var previous_rect = previous_elements[chart_element_key].RenderedGeometry.Bounds;
+                var rect = chart_element.RenderedGeometry.Bounds;
+                if (previous_rect != rect)
                 {
                     // Start at the previous height relative to the new one and animate to 1, so
                     // the arc moves from its old size over one second.
-                    ScaleTransform scaleTransform = new ScaleTransform() { ScaleY = rect_b.Height / rect_a.Height };
+                    ScaleTransform scaleTransform = new ScaleTransform() { ScaleY = previous_rect.Height / rect.Height };
 
                     chart_element.RenderTransform = scaleTransform;
                     // Bottom-left origin keeps the growth anchored on the X axis.
