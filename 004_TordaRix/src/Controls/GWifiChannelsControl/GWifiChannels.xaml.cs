@@ -83,7 +83,7 @@ namespace TordaRix.Controls.GWifiChannelsControl
                     return;
 
 
-                Dictionary<string, bool> list = new Dictionary<string, bool>();
+                Dictionary<string, bool> listed_bssids = new Dictionary<string, bool>();
                 List<string> keys2remove = new List<string>();
 
                 int min_x = -1;
@@ -175,7 +175,7 @@ namespace TordaRix.Controls.GWifiChannelsControl
                             }
                         }
 
-                        list[wifi_info.BSSID] = true;
+                        listed_bssids[wifi_info.BSSID] = true;
                     }
                 }
 
@@ -183,12 +183,12 @@ namespace TordaRix.Controls.GWifiChannelsControl
                 {
                     // Drops series whose BSSID was not in this scan. Keys are collected first
                     // because a dictionary cannot change while being enumerated.
-                    foreach (var l in chart_channels)
+                    foreach (var kv in chart_channels)
                     {
-                        if (!list.ContainsKey(l.Key))
+                        if (!listed_bssids.ContainsKey(kv.Key))
                         {
-                            Chart.Data.Children.Remove(chart_channels[l.Key].DataSeries);
-                            keys2remove.Add(l.Key);
+                            Chart.Data.Children.Remove(chart_channels[kv.Key].DataSeries);
+                            keys2remove.Add(kv.Key);
                         }
                     }
                     foreach (var key in keys2remove)
