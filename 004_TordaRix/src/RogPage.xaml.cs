@@ -18,7 +18,7 @@ namespace TordaRix
         /// </summary>
         private void router_Click(object sender, BriveriaRouterEventArgs e)
         {
-            if (e.Type != RouterEvnetType.WiFiButton)
+            if (e.Type != RouterEventType.WiFiButton)
             {
                 return;
             }
@@ -34,7 +34,7 @@ namespace TordaRix
         /// </summary>
         private void wifi_Click(object sender, BriveriaWifiEventArgs e)
         {
-            if (e.Type != BriveriaWifiEvnetType.BackButton)
+            if (e.Type != BriveriaWifiEventType.BackButton)
             {
                 return;
             }

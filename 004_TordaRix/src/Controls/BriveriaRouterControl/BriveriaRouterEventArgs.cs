@@ -7,7 +7,7 @@ namespace TordaRix.Controls.BriveriaRouterControl
         /// <summary>
         /// An unset Type reads as LoginButton, the enum's first member, so always assign it.
         /// </summary>
-        public RouterEvnetType Type { get; set; }
+        public RouterEventType Type { get; set; }
         public BriveriaRouterInfo RouterInfo { get; set; }
     }
 }

@@ -256,7 +256,7 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 			}
 
 			BriveriaRouterEventArgs event_args = new BriveriaRouterEventArgs();
-			event_args.Type = RouterEvnetType.WiFiButton;
+			event_args.Type = RouterEventType.WiFiButton;
 			event_args.RouterInfo = this.RouterInfo;
 			OnClick(event_args);
 

@@ -41,13 +41,13 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 
 		private void back_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
 			BriveriaWifiEventArgs event_args = new BriveriaWifiEventArgs();
-			event_args.Type = BriveriaWifiEvnetType.BackButton;
+			event_args.Type = BriveriaWifiEventType.BackButton;
 			OnClick(event_args);
 		}
 
 		private void switch_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
 			BriveriaWifiEventArgs event_args = new BriveriaWifiEventArgs();
-			event_args.Type = BriveriaWifiEvnetType.SwitchButton;
+			event_args.Type = BriveriaWifiEventType.SwitchButton;
 			OnClick(event_args);
 			// Assigned again right before switching so the channel view acts on this control's
 			// router. Click is raised before the switch starts.
@@ -57,7 +57,7 @@ namespace TordaRix.Controls.BriveriaRouterControl {
 	}
 
 	public class BriveriaWifiEventArgs {
-		public BriveriaWifiEvnetType Type { get; set; }
+		public BriveriaWifiEventType Type { get; set; }
 
 		public BriveriaWifiEventArgs() {
 		}

@@ -5,7 +5,7 @@ namespace TordaRix.Controls.BriveriaRouterControl
     /// </summary>
     public delegate void RouterEventHandler(object sender, BriveriaRouterEventArgs e);
 
-    public enum  RouterEvnetType
+    public enum  RouterEventType
     {
         LoginButton,
         WiFiButton,
